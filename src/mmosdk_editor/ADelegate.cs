@@ -1,0 +1,1 @@
+namespace mmosdk_editor { public delegate void ADelegate(); }

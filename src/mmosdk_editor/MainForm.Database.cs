@@ -1,0 +1,2499 @@
+// Record layouts the Database tab reads and writes (byte offsets; 32-bit; slot 0 the vtable;
+// str = 24-byte std::string, f = float, other fields 32-bit ints or enums). The stores' tables
+// (db/schema.sql and Module1's columns) use the same offsets.
+//   CPlayer (92): ID 4, Name str 8, Password str 32, Email str 56, AccessLevel 80
+//   CCharacterObj (384): ID 36, Level 40, Race 44, Class 48, PlayerID 52, Gender 56, GuildID 60,
+//       BagBackpack 64, Bag2 68, Bag3 72, Bag4 76, Bag5 80, Name str 84, MapId 108, X f 112,
+//       Y f 116, Z f 120, RotateX f 124, RotateY f 128, RotateZ f 132, ScaleFactor f 136
+//   CMobSpawnObj (312): ID 4, Level 8, TemplateID 12, Name str 16, MapId 40, X f 44, Y f 48,
+//       Z f 52, RotateX f 56, RotateY f 60, RotateZ f 64, ScaleFactor f 68
+//   CMobTemplate (192): ID 4, Name str 8, Class 32, MobType 36, LevelMin 40, LevelMax 44,
+//       MovementSpeed f 48, MovementRadius f 52, LootTableID 56, ScaleFactor f 60,
+//       ModelName str 64, Skin 88, SkinTexture1 str 92, SkinTexture2 str 116,
+//       SkinTexture3 str 140, HealthMax 164, AffilName str 168
+//   CItem (44): ID 4, TemplateID 8, Durability 12, Enchant 16
+//   CItemTemplate (112): ID 4, Name str 8, Icon str 32, ModelName str 56, ItemLevel 80,
+//       RequiredLevel 84, Type 88, Quality 92, Slot 96, DurabilityMax 100, StackAmount 104,
+//       ContainerSlots 108
+//   CLootTable (112): ID 4, Name str 8, Item1ID 32, Item1Chance f 36, Item2ID 40,
+//       Item2Chance f 44, Item3ID 48, Item3Chance f 52, Item4ID 56, Item4Chance f 60, Item5ID 64,
+//       Item5Chance f 68, LootTable1ID 72, LootTable1Chance f 76, LootTable2ID 80,
+//       LootTable2Chance f 84, LootTable3ID 88, LootTable3Chance f 92, LootTable4ID 96,
+//       LootTable4Chance f 100, LootTable5ID 104, LootTable5Chance f 108
+//   CPassiveTemplate (64): ID 4, Name str 8, PassiveType 32, ScaleFactor f 36, ModelName str 40
+//   CPassiveSpawnObj (136): ID 4, TemplateID 8, Name str 12, MapId 36, X f 40, Y f 44, Z f 48,
+//       RotateX f 52, RotateY f 56, RotateZ f 60, ScaleFactor f 64
+//   CSpell (88): ID 4, Name str 8, SpellType 32, CastTime f 60
+//   CQuest (124): ID 4, Name str 8, ReqLevel 32, Objective1Type 36, RewardXP 40, RewardItem1 44,
+//       RewardItem2 48
+//   CGuild (32): ID 4, Name str 8
+//   CAchievement (32): ID 4, Name str 8
+//   CInventoryItem (44): ID 4, BagID 32, Slot 36, ItemID 40
+//   CMap (56): ID 4, Name str 8, TextName str 32
+namespace mmosdk_editor
+{
+    using System;
+    using System.Windows.Forms;
+
+    public partial class MainForm
+    {
+        public unsafe void InitDatabaseDataNodePlayers()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Players"];
+            storeNode.Nodes.Clear();
+            PlayersProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 136);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CPlayerProp prop = new CPlayerProp();
+                InitPropClassFromObject_Players(prop, (CPlayer*)Module1.Store_GetAt(store, i));
+                PlayersProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Players(CPlayerProp prop, CPlayer* player)
+        {
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)player + 4));
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)player + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)player + 32));
+                {
+                    prop.Password = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)player + 56));
+                {
+                    prop.Email = val;
+                }
+            }
+            {
+                EAccessLevelM val = (EAccessLevelM)(*(Int32*)((Byte*)player + 80));
+                {
+                    prop.AccessLevel = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Players(CPlayer* player, CPlayerProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    *(Int32*)((Byte*)player + 4) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)player + 8), val);
+                }
+            }
+            {
+                var val = prop.Password;
+                {
+                    Module1.SetString((std.cg*)((Byte*)player + 32), val);
+                }
+            }
+            {
+                var val = prop.Email;
+                {
+                    Module1.SetString((std.cg*)((Byte*)player + 56), val);
+                }
+            }
+            {
+                var val = prop.AccessLevel;
+                {
+                    *(Int32*)((Byte*)player + 80) = (Int32)val;
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeCharacters()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Characters"];
+            storeNode.Nodes.Clear();
+            CharactersProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 140);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CCharacterProp prop = new CCharacterProp();
+                InitPropClassFromObject_Characters(prop, (CCharacterObj*)Module1.Store_GetAt(store, i));
+                CharactersProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Characters(CCharacterProp prop, CCharacterObj* character)
+        {
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 36));
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 40));
+                {
+                    prop.Level = val;
+                }
+            }
+            {
+                ERaceTypeM val = (ERaceTypeM)(*(Int32*)((Byte*)character + 44));
+                {
+                    prop.Race = val;
+                }
+            }
+            {
+                EClassType val = (EClassType)(*(Int32*)((Byte*)character + 48));
+                {   var val2 = (EClassTypeM)val;
+                    prop.Class = val2;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 52));
+                {
+                    prop.PlayerID = val;
+                }
+            }
+            {
+                EGenderTypeM val = (EGenderTypeM)(*(Int32*)((Byte*)character + 56));
+                {
+                    prop.Gender = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 60));
+                {
+                    prop.GuildID = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 64));
+                {
+                    prop.BagBackpack = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 68));
+                {
+                    prop.Bag2 = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 72));
+                {
+                    prop.Bag3 = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 76));
+                {
+                    prop.Bag4 = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 80));
+                {
+                    prop.Bag5 = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)character + 84));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)character + 108));
+                {
+                    prop.MapId = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 112));
+                {
+                    prop.X = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 116));
+                {
+                    prop.Y = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 120));
+                {
+                    prop.Z = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 124));
+                {
+                    prop.RotateX = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 128));
+                {
+                    prop.RotateY = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 132));
+                {
+                    prop.RotateZ = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)character + 136));
+                {
+                    prop.ScaleFactor = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Characters(CCharacterObj* character, CCharacterProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    *(Int32*)((Byte*)character + 36) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Level;
+                {
+                    *(Int32*)((Byte*)character + 40) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Race;
+                {
+                    *(Int32*)((Byte*)character + 44) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Class;
+                {
+                    *(Int32*)((Byte*)character + 48) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.PlayerID;
+                {
+                    *(Int32*)((Byte*)character + 52) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Gender;
+                {
+                    *(Int32*)((Byte*)character + 56) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.GuildID;
+                {
+                    *(Int32*)((Byte*)character + 60) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.BagBackpack;
+                {
+                    *(Int32*)((Byte*)character + 64) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Bag2;
+                {
+                    *(Int32*)((Byte*)character + 68) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Bag3;
+                {
+                    *(Int32*)((Byte*)character + 72) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Bag4;
+                {
+                    *(Int32*)((Byte*)character + 76) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Bag5;
+                {
+                    *(Int32*)((Byte*)character + 80) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)character + 84), val);
+                }
+            }
+            {
+                var val = prop.MapId;
+                {
+                    *(Int32*)((Byte*)character + 108) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.X;
+                {
+                    *(Single*)((Byte*)character + 112) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Y;
+                {
+                    *(Single*)((Byte*)character + 116) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Z;
+                {
+                    *(Single*)((Byte*)character + 120) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateX;
+                {
+                    *(Single*)((Byte*)character + 124) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateY;
+                {
+                    *(Single*)((Byte*)character + 128) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateZ;
+                {
+                    *(Single*)((Byte*)character + 132) = (Single)val;
+                }
+            }
+            {
+                var val = prop.ScaleFactor;
+                {
+                    *(Single*)((Byte*)character + 136) = (Single)val;
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeMobSpawns()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["MobSpawns"];
+            storeNode.Nodes.Clear();
+            MobSpawnsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 156);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CMobSpawnProp prop = new CMobSpawnProp();
+                InitPropClassFromObject_MobSpawns(prop, (CMobSpawnObj*)Module1.Store_GetAt(store, i));
+                MobSpawnsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_MobSpawns(CMobSpawnProp prop, CMobSpawnObj* mobSpawn)
+        {
+            {
+                Int32 val = Module1.GetID(mobSpawn);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLevel(mobSpawn);
+                {
+                    prop.Level = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetTemplateID(mobSpawn);
+                {
+                    prop.TemplateID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobSpawn + 16));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)mobSpawn + 40));
+                {
+                    prop.MapId = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 44));
+                {
+                    prop.X = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 48));
+                {
+                    prop.Y = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 52));
+                {
+                    prop.Z = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 56));
+                {
+                    prop.RotateX = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 60));
+                {
+                    prop.RotateY = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 64));
+                {
+                    prop.RotateZ = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 68));
+                {
+                    prop.ScaleFactor = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_MobSpawns(CMobSpawnObj* mobSpawn, CMobSpawnProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(mobSpawn, val);
+                }
+            }
+            {
+                var val = prop.Level;
+                {
+                    Module1.SetLevel(mobSpawn, val);
+                }
+            }
+            {
+                var val = prop.TemplateID;
+                {
+                    Module1.SetTemplateID(mobSpawn, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobSpawn + 16), val);
+                }
+            }
+            {
+                var val = prop.MapId;
+                {
+                    *(Int32*)((Byte*)mobSpawn + 40) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.X;
+                {
+                    *(Single*)((Byte*)mobSpawn + 44) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Y;
+                {
+                    *(Single*)((Byte*)mobSpawn + 48) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Z;
+                {
+                    *(Single*)((Byte*)mobSpawn + 52) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateX;
+                {
+                    *(Single*)((Byte*)mobSpawn + 56) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateY;
+                {
+                    *(Single*)((Byte*)mobSpawn + 60) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateZ;
+                {
+                    *(Single*)((Byte*)mobSpawn + 64) = (Single)val;
+                }
+            }
+            {
+                var val = prop.ScaleFactor;
+                {
+                    *(Single*)((Byte*)mobSpawn + 68) = (Single)val;
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeMobTemplates()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["MobTemplates"];
+            storeNode.Nodes.Clear();
+            MobTemplatesProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 160);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CMobTemplateProp prop = new CMobTemplateProp();
+                InitPropClassFromObject_MobTemplates(prop, (CMobTemplate*)Module1.Store_GetAt(store, i));
+                MobTemplatesProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_MobTemplates(CMobTemplateProp prop, CMobTemplate* mobTemplate)
+        {
+            {
+                Int32 val = Module1.GetID(mobTemplate);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                EClassType val = Module1.GetClass(mobTemplate);
+                {   var val2 = (EClassTypeM)val;
+                    prop.Class = val2;
+                }
+            }
+            {
+                EMobType val = Module1.GetMobType(mobTemplate);
+                {   var val2 = (EMobTypeM)val;
+                    prop.MobType = val2;
+                }
+            }
+            {
+                Int32 val = Module1.GetLevelMin(mobTemplate);
+                {
+                    prop.LevelMin = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLevelMax(mobTemplate);
+                {
+                    prop.LevelMax = val;
+                }
+            }
+            {
+                Single val = Module1.GetMovementSpeed(mobTemplate);
+                {
+                    prop.MovementSpeed = val;
+                }
+            }
+            {
+                Single val = Module1.GetMovementRadius(mobTemplate);
+                {
+                    prop.MovementRadius = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTableID(mobTemplate);
+                {
+                    prop.LootTableID = val;
+                }
+            }
+            {
+                Single val = Module1.GetScaleFactor(mobTemplate);
+                {
+                    prop.ScaleFactor = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 64));
+                {
+                    prop.ModelName = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetSkin(mobTemplate);
+                {
+                    prop.Skin = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 92));
+                {
+                    prop.SkinTexture1 = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 116));
+                {
+                    prop.SkinTexture2 = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 140));
+                {
+                    prop.SkinTexture3 = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetHealthMax(mobTemplate);
+                {
+                    prop.HealthMax = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 168));
+                {
+                    prop.AffilName = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_MobTemplates(CMobTemplate* mobTemplate, CMobTemplateProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 8), val);
+                }
+            }
+            {
+                var val = prop.Class;
+                {
+                    Module1.SetClass(mobTemplate, (EClassType)val);
+                }
+            }
+            {
+                var val = prop.MobType;
+                {
+                    Module1.SetMobType(mobTemplate, (EMobType)val);
+                }
+            }
+            {
+                var val = prop.LevelMin;
+                {
+                    Module1.SetLevelMin(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.LevelMax;
+                {
+                    Module1.SetLevelMax(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.MovementSpeed;
+                {
+                    Module1.SetMovementSpeed(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.MovementRadius;
+                {
+                    Module1.SetMovementRadius(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.LootTableID;
+                {
+                    Module1.SetLootTableID(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.ScaleFactor;
+                {
+                    Module1.SetScaleFactor(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.ModelName;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 64), val);
+                }
+            }
+            {
+                var val = prop.Skin;
+                {
+                    Module1.SetSkin(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.SkinTexture1;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 92), val);
+                }
+            }
+            {
+                var val = prop.SkinTexture2;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 116), val);
+                }
+            }
+            {
+                var val = prop.SkinTexture3;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 140), val);
+                }
+            }
+            {
+                var val = prop.HealthMax;
+                {
+                    Module1.SetHealthMax(mobTemplate, val);
+                }
+            }
+            {
+                var val = prop.AffilName;
+                {
+                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 168), val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeItems()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Items"];
+            storeNode.Nodes.Clear();
+            ItemsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 144);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CItemProp prop = new CItemProp();
+                InitPropClassFromObject_Items(prop, (CItem*)Module1.Store_GetAt(store, i));
+                ItemsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID.ToString(), "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeItemTemplates()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["ItemTemplates"];
+            storeNode.Nodes.Clear();
+            ItemTemplatesProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 148);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CItemTemplateProp prop = new CItemTemplateProp();
+                InitPropClassFromObject_ItemTemplates(prop, (CItemTemplate*)Module1.Store_GetAt(store, i));
+                ItemTemplatesProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_ItemTemplates(CItemTemplateProp prop, CItemTemplate* itemTemplate)
+        {
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 4));
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 32));
+                {
+                    prop.Icon = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 56));
+                {
+                    prop.ModelName = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 80));
+                {
+                    prop.ItemLevel = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 84));
+                {
+                    prop.RequiredLevel = val;
+                }
+            }
+            {
+                EItemTypeM val = (EItemTypeM)(*(Int32*)((Byte*)itemTemplate + 88));
+                {
+                    prop.Type = val;
+                }
+            }
+            {
+                EItemQualityM val = (EItemQualityM)(*(Int32*)((Byte*)itemTemplate + 92));
+                {
+                    prop.Quality = val;
+                }
+            }
+            {
+                EItemSlotM val = (EItemSlotM)(*(Int32*)((Byte*)itemTemplate + 96));
+                {
+                    prop.Slot = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 100));
+                {
+                    prop.DurabilityMax = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 104));
+                {
+                    prop.StackAmount = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 108));
+                {
+                    prop.ContainerSlots = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_ItemTemplates(CItemTemplate* itemTemplate, CItemTemplateProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 4) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 8), val);
+                }
+            }
+            {
+                var val = prop.Icon;
+                {
+                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 32), val);
+                }
+            }
+            {
+                var val = prop.ModelName;
+                {
+                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 56), val);
+                }
+            }
+            {
+                var val = prop.ItemLevel;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 80) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.RequiredLevel;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 84) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Type;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 88) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Quality;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 92) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.Slot;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 96) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.DurabilityMax;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 100) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.StackAmount;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 104) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.ContainerSlots;
+                {
+                    *(Int32*)((Byte*)itemTemplate + 108) = (Int32)val;
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeLootTables()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["LootTables"];
+            storeNode.Nodes.Clear();
+            LootTablesProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 152);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CLootTableProp prop = new CLootTableProp();
+                InitPropClassFromObject_LootTables(prop, (CLootTable*)Module1.Store_GetAt(store, i));
+                LootTablesProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_LootTables(CLootTableProp prop, CLootTable* lootTable)
+        {
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)lootTable + 4));
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)lootTable + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItem1ID(lootTable);
+                {
+                    prop.Item1ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetItem1Chance(lootTable);
+                {
+                    prop.Item1Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItem2ID(lootTable);
+                {
+                    prop.Item2ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetItem2Chance(lootTable);
+                {
+                    prop.Item2Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItem3ID(lootTable);
+                {
+                    prop.Item3ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetItem3Chance(lootTable);
+                {
+                    prop.Item3Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItem4ID(lootTable);
+                {
+                    prop.Item4ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetItem4Chance(lootTable);
+                {
+                    prop.Item4Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItem5ID(lootTable);
+                {
+                    prop.Item5ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetItem5Chance(lootTable);
+                {
+                    prop.Item5Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTable1ID(lootTable);
+                {
+                    prop.LootTable1ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetLootTable1Chance(lootTable);
+                {
+                    prop.LootTable1Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTable2ID(lootTable);
+                {
+                    prop.LootTable2ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetLootTable2Chance(lootTable);
+                {
+                    prop.LootTable2Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTable3ID(lootTable);
+                {
+                    prop.LootTable3ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetLootTable3Chance(lootTable);
+                {
+                    prop.LootTable3Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTable4ID(lootTable);
+                {
+                    prop.LootTable4ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetLootTable4Chance(lootTable);
+                {
+                    prop.LootTable4Chance = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetLootTable5ID(lootTable);
+                {
+                    prop.LootTable5ID = val;
+                }
+            }
+            {
+                Single val = Module1.GetLootTable5Chance(lootTable);
+                {
+                    prop.LootTable5Chance = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_LootTables(CLootTable* lootTable, CLootTableProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)lootTable + 8), val);
+                }
+            }
+            {
+                var val = prop.Item1ID;
+                {
+                    Module1.SetItem1ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item1Chance;
+                {
+                    Module1.SetItem1Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item2ID;
+                {
+                    Module1.SetItem2ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item2Chance;
+                {
+                    Module1.SetItem2Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item3ID;
+                {
+                    Module1.SetItem3ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item3Chance;
+                {
+                    Module1.SetItem3Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item4ID;
+                {
+                    Module1.SetItem4ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item4Chance;
+                {
+                    Module1.SetItem4Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item5ID;
+                {
+                    Module1.SetItem5ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.Item5Chance;
+                {
+                    Module1.SetItem5Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable1ID;
+                {
+                    Module1.SetLootTable1ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable1Chance;
+                {
+                    Module1.SetLootTable1Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable2ID;
+                {
+                    Module1.SetLootTable2ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable2Chance;
+                {
+                    Module1.SetLootTable2Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable3ID;
+                {
+                    Module1.SetLootTable3ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable3Chance;
+                {
+                    Module1.SetLootTable3Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable4ID;
+                {
+                    Module1.SetLootTable4ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable4Chance;
+                {
+                    Module1.SetLootTable4Chance(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable5ID;
+                {
+                    Module1.SetLootTable5ID(lootTable, val);
+                }
+            }
+            {
+                var val = prop.LootTable5Chance;
+                {
+                    Module1.SetLootTable5Chance(lootTable, val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodePassiveTemplates()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["PassiveTemplates"];
+            storeNode.Nodes.Clear();
+            PassiveTemplatesProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 168);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CPassiveTemplateProp prop = new CPassiveTemplateProp();
+                InitPropClassFromObject_PassiveTemplates(prop, (CPassiveTemplate*)Module1.Store_GetAt(store, i));
+                PassiveTemplatesProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_PassiveTemplates(CPassiveTemplateProp prop, CPassiveTemplate* passiveTemplate)
+        {
+            {
+                Int32 val = Module1.GetID(passiveTemplate);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)passiveTemplate + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                EPassiveType val = Module1.GetPassiveType(passiveTemplate);
+                {   var val2 = (EPassiveTypeM)val;
+                    prop.PassiveType = val2;
+                }
+            }
+            {
+                Single val = Module1.GetScaleFactor(passiveTemplate);
+                {
+                    prop.ScaleFactor = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)passiveTemplate + 40));
+                {
+                    prop.ModelName = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_PassiveTemplates(CPassiveTemplate* passiveTemplate, CPassiveTemplateProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(passiveTemplate, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)passiveTemplate + 8), val);
+                }
+            }
+            {
+                var val = prop.PassiveType;
+                {
+                    Module1.SetPassiveType(passiveTemplate, (EPassiveType)val);
+                }
+            }
+            {
+                var val = prop.ScaleFactor;
+                {
+                    Module1.SetScaleFactor(passiveTemplate, val);
+                }
+            }
+            {
+                var val = prop.ModelName;
+                {
+                    Module1.SetString((std.cg*)((Byte*)passiveTemplate + 40), val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodePassiveSpawns()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["PassiveSpawns"];
+            storeNode.Nodes.Clear();
+            PassiveSpawnsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 164);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CPassiveSpawnProp prop = new CPassiveSpawnProp();
+                InitPropClassFromObject_PassiveSpawns(prop, (CPassiveSpawnObj*)Module1.Store_GetAt(store, i));
+                PassiveSpawnsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_PassiveSpawns(CPassiveSpawnProp prop, CPassiveSpawnObj* passiveSpawn)
+        {
+            {
+                Int32 val = Module1.GetID(passiveSpawn);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetTemplateID(passiveSpawn);
+                {
+                    prop.TemplateID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)passiveSpawn + 12));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                Int32 val = (Int32)(*(Int32*)((Byte*)passiveSpawn + 36));
+                {
+                    prop.MapId = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 40));
+                {
+                    prop.X = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 44));
+                {
+                    prop.Y = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 48));
+                {
+                    prop.Z = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 52));
+                {
+                    prop.RotateX = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 56));
+                {
+                    prop.RotateY = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 60));
+                {
+                    prop.RotateZ = val;
+                }
+            }
+            {
+                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 64));
+                {
+                    prop.ScaleFactor = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_PassiveSpawns(CPassiveSpawnObj* passiveSpawn, CPassiveSpawnProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(passiveSpawn, val);
+                }
+            }
+            {
+                var val = prop.TemplateID;
+                {
+                    Module1.SetTemplateID(passiveSpawn, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)passiveSpawn + 12), val);
+                }
+            }
+            {
+                var val = prop.MapId;
+                {
+                    *(Int32*)((Byte*)passiveSpawn + 36) = (Int32)val;
+                }
+            }
+            {
+                var val = prop.X;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 40) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Y;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 44) = (Single)val;
+                }
+            }
+            {
+                var val = prop.Z;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 48) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateX;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 52) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateY;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 56) = (Single)val;
+                }
+            }
+            {
+                var val = prop.RotateZ;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 60) = (Single)val;
+                }
+            }
+            {
+                var val = prop.ScaleFactor;
+                {
+                    *(Single*)((Byte*)passiveSpawn + 64) = (Single)val;
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeSpells()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Spells"];
+            storeNode.Nodes.Clear();
+            SpellsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 172);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CSpellProp prop = new CSpellProp();
+                InitPropClassFromObject_Spells(prop, (CSpell*)Module1.Store_GetAt(store, i));
+                SpellsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Spells(CSpellProp prop, CSpell* spell)
+        {
+            {
+                Int32 val = Module1.GetID(spell);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)spell + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                ESpellType val = Module1.GetSpellType(spell);
+                {   var val2 = (ESpellTypeM)val;
+                    prop.SpellType = val2;
+                }
+            }
+            {
+                Single val = Module1.GetCastTime(spell);
+                {
+                    prop.CastTime = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Spells(CSpell* spell, CSpellProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(spell, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)spell + 8), val);
+                }
+            }
+            {
+                var val = prop.SpellType;
+                {
+                    Module1.SetSpellType(spell, (ESpellType)val);
+                }
+            }
+            {
+                var val = prop.CastTime;
+                {
+                    Module1.SetCastTime(spell, val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeQuests()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Quests"];
+            storeNode.Nodes.Clear();
+            QuestsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 196);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CQuestProp prop = new CQuestProp();
+                InitPropClassFromObject_Quests(prop, (CQuest*)Module1.Store_GetAt(store, i));
+                QuestsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Quests(CQuestProp prop, CQuest* quest)
+        {
+            {
+                Int32 val = Module1.GetID(quest);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)quest + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetReqLevel(quest);
+                {
+                    prop.ReqLevel = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetObjective1Type(quest);
+                {
+                    prop.Objective1Type = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetRewardXP(quest);
+                {
+                    prop.RewardXP = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetRewardItem1(quest);
+                {
+                    prop.RewardItem1 = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetRewardItem2(quest);
+                {
+                    prop.RewardItem2 = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Quests(CQuest* quest, CQuestProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(quest, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)quest + 8), val);
+                }
+            }
+            {
+                var val = prop.ReqLevel;
+                {
+                    Module1.SetReqLevel(quest, val);
+                }
+            }
+            {
+                var val = prop.Objective1Type;
+                {
+                    Module1.SetObjective1Type(quest, val);
+                }
+            }
+            {
+                var val = prop.RewardXP;
+                {
+                    Module1.SetRewardXP(quest, val);
+                }
+            }
+            {
+                var val = prop.RewardItem1;
+                {
+                    Module1.SetRewardItem1(quest, val);
+                }
+            }
+            {
+                var val = prop.RewardItem2;
+                {
+                    Module1.SetRewardItem2(quest, val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeGuilds()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Guilds"];
+            storeNode.Nodes.Clear();
+            GuildsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 188);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CGuildProp prop = new CGuildProp();
+                InitPropClassFromObject_Guilds(prop, (CGuild*)Module1.Store_GetAt(store, i));
+                GuildsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Guilds(CGuildProp prop, CGuild* guild)
+        {
+            {
+                Int32 val = Module1.GetID(guild);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)guild + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Guilds(CGuild* guild, CGuildProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(guild, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)guild + 8), val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeAchievements()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Achievements"];
+            storeNode.Nodes.Clear();
+            AchievementsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 200);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CAchievementProp prop = new CAchievementProp();
+                InitPropClassFromObject_Achievements(prop, (CAchievement*)Module1.Store_GetAt(store, i));
+                AchievementsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Achievements(CAchievementProp prop, CAchievement* achievement)
+        {
+            {
+                Int32 val = Module1.GetID(achievement);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)achievement + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Achievements(CAchievement* achievement, CAchievementProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(achievement, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)achievement + 8), val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeInventoryItems()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["InventoryItems"];
+            storeNode.Nodes.Clear();
+            InventoryItemsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 204);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CInventoryItemProp prop = new CInventoryItemProp();
+                InitPropClassFromObject_InventoryItems(prop, (CInventoryItem*)Module1.Store_GetAt(store, i));
+                InventoryItemsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID.ToString(), "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_InventoryItems(CInventoryItemProp prop, CInventoryItem* inventoryItem)
+        {
+            {
+                Int32 val = Module1.GetID(inventoryItem);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetBagID(inventoryItem);
+                {
+                    prop.BagID = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetSlot(inventoryItem);
+                {
+                    prop.Slot = val;
+                }
+            }
+            {
+                Int32 val = Module1.GetItemID(inventoryItem);
+                {
+                    prop.ItemID = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_InventoryItems(CInventoryItem* inventoryItem, CInventoryItemProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(inventoryItem, val);
+                }
+            }
+            {
+                var val = prop.BagID;
+                {
+                    Module1.SetBagID(inventoryItem, val);
+                }
+            }
+            {
+                var val = prop.Slot;
+                {
+                    Module1.SetSlot(inventoryItem, val);
+                }
+            }
+            {
+                var val = prop.ItemID;
+                {
+                    Module1.SetItemID(inventoryItem, val);
+                }
+            }
+        }
+
+        public unsafe void InitDatabaseDataNodeMaps()
+        {
+            TreeNode storeNode = this.databaseObjectsTreeView.Nodes["Maps"];
+            storeNode.Nodes.Clear();
+            MapsProps.Clear();
+            void* store = *(void**)((Byte*)Module1.GetGame() + 176);
+            for (int i = 0; i < Module1.Store_GetSize(store); i++)
+            {
+                CMapProp prop = new CMapProp();
+                InitPropClassFromObject_Maps(prop, (CMap*)Module1.Store_GetAt(store, i));
+                MapsProps[prop.ID] = prop;
+                storeNode.Nodes.Add(prop.ID.ToString(), prop.ID + " " + prop.Name, "green_light.bmp", "green_light.bmp").Tag = prop;
+            }
+        }
+
+        public unsafe void InitPropClassFromObject_Maps(CMapProp prop, CMap* map)
+        {
+            {
+                Int32 val = Module1.GetID(map);
+                {
+                    prop.ID = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)map + 8));
+                {
+                    prop.Name = val;
+                }
+            }
+            {
+                String val = Module1.GetString((std.cg*)((Byte*)map + 32));
+                {
+                    prop.TextName = val;
+                }
+            }
+        }
+
+        public unsafe void SavePropClassToObject_Maps(CMap* map, CMapProp prop)
+        {
+            {
+                var val = prop.ID;
+                {
+                    Module1.SetID(map, val);
+                }
+            }
+            {
+                var val = prop.Name;
+                {
+                    Module1.SetString((std.cg*)((Byte*)map + 8), val);
+                }
+            }
+            {
+                var val = prop.TextName;
+                {
+                    Module1.SetString((std.cg*)((Byte*)map + 32), val);
+                }
+            }
+        }
+
+        private void addToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            AddToCurrentDatabasePropertyGridObjectDB(databasePropertyGrid.SelectedObject);
+        }
+
+        private void deleteCurrentToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DeleteCurrentDatabasePropertyGridObject(databasePropertyGrid.SelectedObject);
+        }
+
+        private void saveCurrentToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (this.tabControl.SelectedTab == databaseObjectsTab)
+            {
+                SaveCurrentDatabasePropertyGridObject(databasePropertyGrid.SelectedObject);
+            }
+            if (this.tabControl.SelectedTab == worldObjectsTab)
+            {
+                SaveCurrentWorldObjectsPropertyGridObject(worldObjectsPropertyGrid.SelectedObject);
+            }
+            if (this.tabControl.SelectedTab == assetObjectsTab)
+            {
+                SaveCurrentAssetObjectsPropertyGridObject(assetObjectsPropertyGrid.SelectedObject);
+            }
+        }
+
+        private void duplicateCurrentToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            DuplicateCurrentDatabasePropertyGridObject(databasePropertyGrid.SelectedObject);
+        }
+
+        /// <summary>
+        /// The selected prop goes into the record of its ID in its store and into the record's
+        /// row; then it is clean again and the selected node shows the green light.
+        /// </summary>
+        public unsafe void SaveCurrentDatabasePropertyGridObject(object SelectedObj)
+        {
+            if (SelectedObj != null)
+            {
+                if (SelectedObj.GetType() == typeof(CPlayerProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 136);
+                    var player = (CPlayer*)Module1.Store_Find(store, ((CPlayerProp)SelectedObj).ID);
+                    SavePropClassToObject_Players(player, (CPlayerProp)SelectedObj);
+                    Module1.Store_SaveItem(store, player);
+                }
+                if (SelectedObj.GetType() == typeof(CCharacterProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 140);
+                    var character = (CCharacterObj*)Module1.Store_Find(store, ((CCharacterProp)SelectedObj).ID);
+                    SavePropClassToObject_Characters(character, (CCharacterProp)SelectedObj);
+                    Module1.Store_SaveItem(store, character);
+                }
+                if (SelectedObj.GetType() == typeof(CMobSpawnProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 156);
+                    var mobSpawn = (CMobSpawnObj*)Module1.Store_Find(store, ((CMobSpawnProp)SelectedObj).ID);
+                    SavePropClassToObject_MobSpawns(mobSpawn, (CMobSpawnProp)SelectedObj);
+                    Module1.Store_SaveItem(store, mobSpawn);
+                }
+                if (SelectedObj.GetType() == typeof(CMobTemplateProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 160);
+                    var mobTemplate = (CMobTemplate*)Module1.Store_Find(store, ((CMobTemplateProp)SelectedObj).ID);
+                    SavePropClassToObject_MobTemplates(mobTemplate, (CMobTemplateProp)SelectedObj);
+                    Module1.Store_SaveItem(store, mobTemplate);
+                }
+                if (SelectedObj.GetType() == typeof(CItemProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 144);
+                    var item = (CItem*)Module1.Store_Find(store, ((CItemProp)SelectedObj).ID);
+                    SavePropClassToObject_Items(item, (CItemProp)SelectedObj);
+                    Module1.Store_SaveItem(store, item);
+                }
+                if (SelectedObj.GetType() == typeof(CItemTemplateProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 148);
+                    var itemTemplate = (CItemTemplate*)Module1.Store_Find(store, ((CItemTemplateProp)SelectedObj).ID);
+                    SavePropClassToObject_ItemTemplates(itemTemplate, (CItemTemplateProp)SelectedObj);
+                    Module1.Store_SaveItem(store, itemTemplate);
+                }
+                if (SelectedObj.GetType() == typeof(CLootTableProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 152);
+                    var lootTable = (CLootTable*)Module1.Store_Find(store, ((CLootTableProp)SelectedObj).ID);
+                    SavePropClassToObject_LootTables(lootTable, (CLootTableProp)SelectedObj);
+                    Module1.Store_SaveItem(store, lootTable);
+                }
+                if (SelectedObj.GetType() == typeof(CPassiveTemplateProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 168);
+                    var passiveTemplate = (CPassiveTemplate*)Module1.Store_Find(store, ((CPassiveTemplateProp)SelectedObj).ID);
+                    SavePropClassToObject_PassiveTemplates(passiveTemplate, (CPassiveTemplateProp)SelectedObj);
+                    Module1.Store_SaveItem(store, passiveTemplate);
+                }
+                if (SelectedObj.GetType() == typeof(CPassiveSpawnProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 164);
+                    var passiveSpawn = (CPassiveSpawnObj*)Module1.Store_Find(store, ((CPassiveSpawnProp)SelectedObj).ID);
+                    SavePropClassToObject_PassiveSpawns(passiveSpawn, (CPassiveSpawnProp)SelectedObj);
+                    Module1.Store_SaveItem(store, passiveSpawn);
+                }
+                if (SelectedObj.GetType() == typeof(CSpellProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 172);
+                    var spell = (CSpell*)Module1.Store_Find(store, ((CSpellProp)SelectedObj).ID);
+                    SavePropClassToObject_Spells(spell, (CSpellProp)SelectedObj);
+                    Module1.Store_SaveItem(store, spell);
+                }
+                if (SelectedObj.GetType() == typeof(CQuestProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 196);
+                    var quest = (CQuest*)Module1.Store_Find(store, ((CQuestProp)SelectedObj).ID);
+                    SavePropClassToObject_Quests(quest, (CQuestProp)SelectedObj);
+                    Module1.Store_SaveItem(store, quest);
+                }
+                if (SelectedObj.GetType() == typeof(CGuildProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 188);
+                    var guild = (CGuild*)Module1.Store_Find(store, ((CGuildProp)SelectedObj).ID);
+                    SavePropClassToObject_Guilds(guild, (CGuildProp)SelectedObj);
+                    Module1.Store_SaveItem(store, guild);
+                }
+                if (SelectedObj.GetType() == typeof(CAchievementProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 200);
+                    var achievement = (CAchievement*)Module1.Store_Find(store, ((CAchievementProp)SelectedObj).ID);
+                    SavePropClassToObject_Achievements(achievement, (CAchievementProp)SelectedObj);
+                    Module1.Store_SaveItem(store, achievement);
+                }
+                if (SelectedObj.GetType() == typeof(CInventoryItemProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 204);
+                    var inventoryItem = (CInventoryItem*)Module1.Store_Find(store, ((CInventoryItemProp)SelectedObj).ID);
+                    SavePropClassToObject_InventoryItems(inventoryItem, (CInventoryItemProp)SelectedObj);
+                    Module1.Store_SaveItem(store, inventoryItem);
+                }
+                if (SelectedObj.GetType() == typeof(CMapProp))
+                {
+                    void* store = *(void**)((Byte*)Module1.GetGame() + 176);
+                    var map = (CMap*)Module1.Store_Find(store, ((CMapProp)SelectedObj).ID);
+                    SavePropClassToObject_Maps(map, (CMapProp)SelectedObj);
+                    Module1.Store_SaveItem(store, map);
+                }
+                ((CCommonProp)SelectedObj).Dirty = false;
+                this.databaseObjectsTreeView.SelectedNode.ImageKey = "green_light.bmp";
+                this.databaseObjectsTreeView.SelectedNode.SelectedImageKey = "green_light.bmp";
+            }
+            databasePropertyGrid.Refresh();
+        }
+
+        /// <summary>
+        /// A new record of the selected prop's type takes the prop's values and ID 0, so its
+        /// store gives it a fresh ID.
+        /// </summary>
+        public unsafe void DuplicateCurrentDatabasePropertyGridObject(object SelectedObj)
+        {
+            if (SelectedObj != null)
+            {
+                if (SelectedObj.GetType() == typeof(CPlayerProp))
+                {
+                    var player = (CPlayer*)(Module1.@new(92u));
+                    CPlayer* playerObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (player != null)
+                        {
+                            playerObj = Module1.CPlayer_CPlayer(player);
+                        }
+                        else
+                        {
+                            playerObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(player);
+                        }
+                    }
+                    SavePropClassToObject_Players(playerObj, (CPlayerProp)SelectedObj);
+                    *(Int32*)((Byte*)playerObj + 4) = 0;
+                    Module1.PlayersStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 136), playerObj);
+                    InitDatabaseDataNodePlayers();
+                }
+                if (SelectedObj.GetType() == typeof(CCharacterProp))
+                {
+                    var character = (CCharacterObj*)(Module1.@new(384u));
+                    CCharacterObj* characterObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (character != null)
+                        {
+                            characterObj = Module1.CCharacterObj_CCharacterObj(character, 1);
+                        }
+                        else
+                        {
+                            characterObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(character);
+                        }
+                    }
+                    SavePropClassToObject_Characters(characterObj, (CCharacterProp)SelectedObj);
+                    *(Int32*)((Byte*)characterObj + 36) = 0;
+                    Module1.CharactersStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 140), characterObj);
+                    InitDatabaseDataNodeCharacters();
+                }
+                if (SelectedObj.GetType() == typeof(CMobSpawnProp))
+                {
+                    var mobSpawn = (CMobSpawnObj*)(Module1.@new(312u));
+                    CMobSpawnObj* mobSpawnObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (mobSpawn != null)
+                        {
+                            mobSpawnObj = Module1.CMobSpawnObj_CMobSpawnObj(mobSpawn, 1);
+                        }
+                        else
+                        {
+                            mobSpawnObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(mobSpawn);
+                        }
+                    }
+                    SavePropClassToObject_MobSpawns(mobSpawnObj, (CMobSpawnProp)SelectedObj);
+                    *(Int32*)((Byte*)mobSpawnObj + 4) = 0;
+                    Module1.MobSpawnsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 156), mobSpawnObj);
+                    InitDatabaseDataNodeMobSpawns();
+                }
+                if (SelectedObj.GetType() == typeof(CMobTemplateProp))
+                {
+                    var mobTemplate = (CMobTemplate*)(Module1.@new(192u));
+                    CMobTemplate* mobTemplateObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (mobTemplate != null)
+                        {
+                            mobTemplateObj = Module1.CMobTemplate_CMobTemplate(mobTemplate);
+                        }
+                        else
+                        {
+                            mobTemplateObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(mobTemplate);
+                        }
+                    }
+                    SavePropClassToObject_MobTemplates(mobTemplateObj, (CMobTemplateProp)SelectedObj);
+                    *(Int32*)((Byte*)mobTemplateObj + 4) = 0;
+                    Module1.MobTemplatesStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 160), mobTemplateObj);
+                    InitDatabaseDataNodeMobTemplates();
+                }
+                if (SelectedObj.GetType() == typeof(CItemProp))
+                {
+                    var item = (CItem*)(Module1.@new(44u));
+                    CItem* itemObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (item != null)
+                        {
+                            itemObj = Module1.CItem_CItem(item);
+                        }
+                        else
+                        {
+                            itemObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(item);
+                        }
+                    }
+                    SavePropClassToObject_Items(itemObj, (CItemProp)SelectedObj);
+                    *(Int32*)((Byte*)itemObj + 4) = 0;
+                    Module1.ItemsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 144), itemObj);
+                    InitDatabaseDataNodeItems();
+                }
+                if (SelectedObj.GetType() == typeof(CItemTemplateProp))
+                {
+                    var itemTemplate = (CItemTemplate*)(Module1.@new(112u));
+                    CItemTemplate* itemTemplateObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (itemTemplate != null)
+                        {
+                            itemTemplateObj = Module1.CItemTemplate_CItemTemplate(itemTemplate);
+                        }
+                        else
+                        {
+                            itemTemplateObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(itemTemplate);
+                        }
+                    }
+                    SavePropClassToObject_ItemTemplates(itemTemplateObj, (CItemTemplateProp)SelectedObj);
+                    *(Int32*)((Byte*)itemTemplateObj + 4) = 0;
+                    Module1.ItemTemplatesStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 148), itemTemplateObj);
+                    InitDatabaseDataNodeItemTemplates();
+                }
+                if (SelectedObj.GetType() == typeof(CLootTableProp))
+                {
+                    var lootTable = (CLootTable*)(Module1.@new(112u));
+                    CLootTable* lootTableObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (lootTable != null)
+                        {
+                            lootTableObj = Module1.CLootTable_CLootTable(lootTable);
+                        }
+                        else
+                        {
+                            lootTableObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(lootTable);
+                        }
+                    }
+                    SavePropClassToObject_LootTables(lootTableObj, (CLootTableProp)SelectedObj);
+                    *(Int32*)((Byte*)lootTableObj + 4) = 0;
+                    Module1.LootTablesStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 152), lootTableObj);
+                    InitDatabaseDataNodeLootTables();
+                }
+                if (SelectedObj.GetType() == typeof(CPassiveTemplateProp))
+                {
+                    var passiveTemplate = (CPassiveTemplate*)(Module1.@new(64u));
+                    CPassiveTemplate* passiveTemplateObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (passiveTemplate != null)
+                        {
+                            passiveTemplateObj = Module1.CPassiveTemplate_CPassiveTemplate(passiveTemplate);
+                        }
+                        else
+                        {
+                            passiveTemplateObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(passiveTemplate);
+                        }
+                    }
+                    SavePropClassToObject_PassiveTemplates(passiveTemplateObj, (CPassiveTemplateProp)SelectedObj);
+                    *(Int32*)((Byte*)passiveTemplateObj + 4) = 0;
+                    Module1.PassiveTemplatesStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 168), passiveTemplateObj);
+                    InitDatabaseDataNodePassiveTemplates();
+                }
+                if (SelectedObj.GetType() == typeof(CPassiveSpawnProp))
+                {
+                    var passiveSpawn = (CPassiveSpawnObj*)(Module1.@new(136u));
+                    CPassiveSpawnObj* passiveSpawnObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (passiveSpawn != null)
+                        {
+                            passiveSpawnObj = Module1.CPassiveSpawnObj_CPassiveSpawnObj(passiveSpawn, 1);
+                        }
+                        else
+                        {
+                            passiveSpawnObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(passiveSpawn);
+                        }
+                    }
+                    SavePropClassToObject_PassiveSpawns(passiveSpawnObj, (CPassiveSpawnProp)SelectedObj);
+                    *(Int32*)((Byte*)passiveSpawnObj + 4) = 0;
+                    Module1.PassiveSpawnsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 164), passiveSpawnObj);
+                    InitDatabaseDataNodePassiveSpawns();
+                }
+                if (SelectedObj.GetType() == typeof(CSpellProp))
+                {
+                    var spell = (CSpell*)(Module1.@new(88u));
+                    CSpell* spellObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (spell != null)
+                        {
+                            spellObj = Module1.CSpell_CSpell(spell);
+                        }
+                        else
+                        {
+                            spellObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(spell);
+                        }
+                    }
+                    SavePropClassToObject_Spells(spellObj, (CSpellProp)SelectedObj);
+                    *(Int32*)((Byte*)spellObj + 4) = 0;
+                    Module1.SpellsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 172), spellObj);
+                    InitDatabaseDataNodeSpells();
+                }
+                if (SelectedObj.GetType() == typeof(CQuestProp))
+                {
+                    var quest = (CQuest*)(Module1.@new(124u));
+                    CQuest* questObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (quest != null)
+                        {
+                            questObj = Module1.CQuest_CQuest(quest);
+                        }
+                        else
+                        {
+                            questObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(quest);
+                        }
+                    }
+                    SavePropClassToObject_Quests(questObj, (CQuestProp)SelectedObj);
+                    *(Int32*)((Byte*)questObj + 4) = 0;
+                    Module1.QuestsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 196), questObj);
+                    InitDatabaseDataNodeQuests();
+                }
+                if (SelectedObj.GetType() == typeof(CGuildProp))
+                {
+                    var guild = (CGuild*)(Module1.@new(32u));
+                    CGuild* guildObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (guild != null)
+                        {
+                            guildObj = Module1.CGuild_CGuild(guild);
+                        }
+                        else
+                        {
+                            guildObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(guild);
+                        }
+                    }
+                    SavePropClassToObject_Guilds(guildObj, (CGuildProp)SelectedObj);
+                    *(Int32*)((Byte*)guildObj + 4) = 0;
+                    Module1.GuildsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 188), guildObj);
+                    InitDatabaseDataNodeGuilds();
+                }
+                if (SelectedObj.GetType() == typeof(CAchievementProp))
+                {
+                    var achievement = (CAchievement*)(Module1.@new(32u));
+                    CAchievement* achievementObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (achievement != null)
+                        {
+                            achievementObj = Module1.CAchievement_CAchievement(achievement);
+                        }
+                        else
+                        {
+                            achievementObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(achievement);
+                        }
+                    }
+                    SavePropClassToObject_Achievements(achievementObj, (CAchievementProp)SelectedObj);
+                    *(Int32*)((Byte*)achievementObj + 4) = 0;
+                    Module1.AchievementsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 200), achievementObj);
+                    InitDatabaseDataNodeAchievements();
+                }
+                if (SelectedObj.GetType() == typeof(CInventoryItemProp))
+                {
+                    var inventoryItem = (CInventoryItem*)(Module1.@new(44u));
+                    CInventoryItem* inventoryItemObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (inventoryItem != null)
+                        {
+                            inventoryItemObj = Module1.CInventoryItem_CInventoryItem(inventoryItem);
+                        }
+                        else
+                        {
+                            inventoryItemObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(inventoryItem);
+                        }
+                    }
+                    SavePropClassToObject_InventoryItems(inventoryItemObj, (CInventoryItemProp)SelectedObj);
+                    *(Int32*)((Byte*)inventoryItemObj + 4) = 0;
+                    Module1.InventoryItemsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 204), inventoryItemObj);
+                    InitDatabaseDataNodeInventoryItems();
+                }
+                if (SelectedObj.GetType() == typeof(CMapProp))
+                {
+                    var map = (CMap*)(Module1.@new(56u));
+                    CMap* mapObj;
+                    bool constructed = false;
+                    try
+                    {
+                        if (map != null)
+                        {
+                            mapObj = Module1.CMap_CMap(map);
+                        }
+                        else
+                        {
+                            mapObj = null;
+                        }
+                        constructed = true;
+                    }
+                    finally
+                    {
+                        if (!constructed)
+                        {
+                            Module1.delete(map);
+                        }
+                    }
+                    SavePropClassToObject_Maps(mapObj, (CMapProp)SelectedObj);
+                    *(Int32*)((Byte*)mapObj + 4) = 0;
+                    Module1.MapsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 176), mapObj);
+                    InitDatabaseDataNodeMaps();
+                }
+            }
+            databasePropertyGrid.Refresh();
+        }
+    }
+}
