@@ -63,7 +63,7 @@ internal unsafe partial class Module1
         {
             for (uint i = 0; i < GetSize(maps); i++)
                 LoadWorldObjectsMap(GetID(*GetAt(maps, i)));
-            ((int*)gameWorld)[1] = GetSize(maps) != 0 ? GetID(*GetAt(maps, 0u)) : 0;
+            SetCurrentMap(gameWorld, GetSize(maps) != 0 ? GetID(*GetAt(maps, 0u)) : 0);
         }
         return gameWorld;
     }
@@ -117,8 +117,10 @@ internal unsafe partial class Module1
     internal static void CreateMap(CGameWorld* world, int mapId, uint width, uint depth, float height, string baseTexture)
     {
         CreateTerrain(mapId, width, depth, height).Textures[0] = baseTexture;
-        ((int*)world)[1] = mapId;
+        SetCurrentMap(world, mapId);
     }
+
+    internal static void SetCurrentMap(CGameWorld* world, int mapId) => ((int*)world)[1] = mapId;
 
     internal static CWorldGfxObject* GetMapRoot(CGameWorld* world, int mapId) => TerrainOf(mapId).Root;
 
@@ -156,19 +158,20 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void MoveCamera(CGameWorld* world, int mapId, float x, float y, float z)
     {
-        ((int*)world)[1] = mapId;
+        SetCurrentMap(world, mapId);
         ((float*)world)[2] = x;
         ((float*)world)[3] = y;
         ((float*)world)[4] = z;
     }
 
-    internal static void SetRenderWindow(CGameWorld* world, IntPtr window) => *(IntPtr*)((int*)world + 5) = window;
+    internal static void SetRenderWindow(IntPtr window) => *(IntPtr*)((int*)GetGameWorld() + 5) = window;
 
     /// <summary>
     /// One frame: the current map's ID, name and tiles, and the camera position.
     /// </summary>
-    internal static void RenderFrame(CGameWorld* world)
+    internal static void RenderFrame()
     {
+        CGameWorld* world = GetGameWorld();
         int mapId = ((int*)world)[1];
         string name = "";
         std.wo* maps = GetMapList(GetMapManager(world));

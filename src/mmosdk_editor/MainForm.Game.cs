@@ -16,10 +16,10 @@ namespace mmosdk_editor
             worldForm.Show();
             worldForm.toolbarForm.Show();
             panelHandle = worldForm.worldGfxPanel.Handle;
-            unsafe { Module1.SetRenderWindow(Module1.GetGameWorld(), panelHandle); }
+            Module1.SetRenderWindow(panelHandle);
             InitWorldObjectNodes();
             // The engine's frame loop: a frame every 100 ms while bRunning.
-            delegateInstance = new ADelegate(() => { unsafe { Module1.RenderFrame(Module1.GetGameWorld()); } });
+            delegateInstance = new ADelegate(Module1.RenderFrame);
             bRunning = true;
             Timer frameTimer = new Timer(components);
             frameTimer.Interval = 100;

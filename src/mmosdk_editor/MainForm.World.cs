@@ -20,14 +20,16 @@ namespace mmosdk_editor
         }
 
         /// <summary>
-        /// A map node gets the map's root world object; an object node gets its children, each
-        /// with a CWorldGfxObjectProp of its fields.
+        /// A map node becomes the current map (the one Save Map saves) and gets the map's root
+        /// world object; an object node gets its children, each with a CWorldGfxObjectProp of its
+        /// fields.
         /// </summary>
         public unsafe void InitWorldObjectNode(TreeNode node)
         {
             node.Nodes.Clear();
             if (node.Parent == null)
             {
+                Module1.SetCurrentMap(Module1.GetGameWorld(), (int)node.Tag);
                 node.Nodes.Add("Terrain").Tag = (IntPtr)Module1.GetMapRoot(Module1.GetGameWorld(), (int)node.Tag);
             }
             else
