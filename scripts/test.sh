@@ -23,7 +23,7 @@ GRANT ALL ON mmosdk_test.* TO 'mmosdk'@'127.0.0.1';
 SQL
 mariadb --socket="$sock" -uroot mmosdk_test < db/schema.sql
 
-runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+runner=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 set +e
 MONO_IOMAP=all LD_LIBRARY_PATH=/opt/mono32/usr/lib xvfb-run -a -s "-screen 0 1920x1200x24" \
   /opt/mono32/usr/bin/mono-sgen --config /opt/mono32/config "$runner" \

@@ -5,7 +5,8 @@
 // (byte 200) holds its width x depth terrain tiles (byte 248 set while a tile is unsaved, byte 249
 // its visibility, the int at 276 its texture slot 0-15), a default height and 16 texture names
 // (slot 0 the base texture, "" an empty slot). A map saves to <ID>.map in the folder the
-// WorldFolder setting names. The renderer paints the panel with one line of text.
+// WorldFolder setting names. The Textures palette sets the terrain paint texture (a texture
+// name). The renderer paints the panel with one line of text.
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -128,6 +129,22 @@ internal unsafe partial class Module1
     /// The current map's 16 texture names.
     /// </summary>
     internal static string[] GetMapTextures(CGameWorld* world) => TerrainOf(((int*)world)[1]).Textures;
+
+    /// <summary>
+    /// The folder the TexturesFolder setting names; a texture's name is its path relative to it.
+    /// </summary>
+    internal static string TexturesFolder => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["TexturesFolder"]) + Path.DirectorySeparatorChar;
+
+    internal static string TextureName(string file) => Uri.UnescapeDataString(new Uri(TexturesFolder).MakeRelativeUri(new Uri(file)).ToString());
+
+    static string paintTexture;
+
+    /// <summary>
+    /// The texture terrain painting lays on tiles; the Textures palette sets it.
+    /// </summary>
+    internal static void SetPaintTexture(string texture) => paintTexture = texture;
+
+    internal static string GetPaintTexture() => paintTexture;
 
     internal static bool IsCurrentMapDirty(CGameWorld* world)
     {

@@ -1,8 +1,6 @@
 namespace mmosdk_editor
 {
     using System;
-    using System.Configuration;
-    using System.IO;
     using System.Windows.Forms;
 
     public partial class NewMapForm
@@ -27,11 +25,10 @@ namespace mmosdk_editor
         /// </summary>
         void setDefaultTexture(TextBox box)
         {
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["TexturesFolder"]) + Path.DirectorySeparatorChar;
-            textureOpenFileDialog.InitialDirectory = folder;
+            textureOpenFileDialog.InitialDirectory = Module1.TexturesFolder;
             if (textureOpenFileDialog.ShowDialog(this) == DialogResult.OK)
             {
-                box.Text = Uri.UnescapeDataString(new Uri(folder).MakeRelativeUri(new Uri(textureOpenFileDialog.FileName)).ToString());
+                box.Text = Module1.TextureName(textureOpenFileDialog.FileName);
             }
         }
     }
