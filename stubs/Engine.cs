@@ -36,7 +36,7 @@ internal unsafe partial class Module1
 
     static byte* Alloc(uint size)
     {
-        byte* p = (byte*)Marshal.AllocHGlobal((int)size);
+        byte* p = (byte*)@new(size);
         for (uint i = 0; i < size; i++)
             p[i] = 0;
         return p;
