@@ -40,11 +40,12 @@ public class HotkeysTests
     }
 
     [Fact]
-    public void EscapeBindsNothing()
+    public void EscapeBindsNothingAndEndsTheDialog()
     {
         var form = new HotkeysForm();
         Call(form, "toggleBasicVertexShaderButton_Click", EventArgs.Empty);
         Call(form, "handleKeyDown", new KeyEventArgs(Keys.Escape));
         Assert.Equal(Keys.Home, Module1.GetHotkey("toggleBasicVertexShader"));
+        Assert.Equal(DialogResult.Cancel, form.DialogResult);
     }
 }
