@@ -1903,6 +1903,19 @@ namespace mmosdk_editor
             AddToCurrentDatabasePropertyGridObjectDB(databasePropertyGrid.SelectedObject);
         }
 
+        // Delete is Object > Delete's key, taken in the form's key preview (KeyPreview) rather than
+        // as a menu shortcut, so that a text field, such as a grid value being edited, keeps it.
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            const int WM_KEYDOWN = 0x100;
+            if (m.Msg == WM_KEYDOWN && (Keys)m.WParam.ToInt32() == Keys.Delete && ModifierKeys == Keys.None && !(Control.FromHandle(m.HWnd) is TextBoxBase))
+            {
+                deleteCurrentToolStripMenuItem.PerformClick();
+                return true;
+            }
+            return base.ProcessKeyPreview(ref m);
+        }
+
         private void deleteCurrentToolStripMenuItem_Click(object sender, EventArgs e)
         {
             DeleteCurrentDatabasePropertyGridObject(databasePropertyGrid.SelectedObject);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -140,5 +141,42 @@ public unsafe class DatabaseTabTests
         }
         using (var form = new MainForm(new string[0]))
             Assert.False(Nodes(form, 14).ContainsKey(id.ToString()));
+    }
+
+    static IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+    [Fact]
+    public void DeleteKeyAsksToDeleteTheRecordOutsideATextFieldOnly()
+    {
+        using (var form = new MainForm(new string[0]))
+        using (var timer = new Timer { Interval = 50 })
+        {
+            form.Show();
+            bool asked = false;
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Confirm").ToList())
+                {
+                    asked = true;
+                    box.DialogResult = DialogResult.No;
+                }
+            };
+            timer.Start();
+            // As the message loop does: the key goes to the focused control unless it is a command key.
+            void Press(Control target)
+            {
+                var msg = Message.Create(target.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.Delete, IntPtr.Zero);
+                if (!target.PreProcessMessage(ref msg))
+                    typeof(Control).GetMethod("WndProc", Own).Invoke(target, new object[] { msg });
+            }
+            var field = All(Get<PropertyGrid>(form, "databasePropertyGrid")).OfType<TextBoxBase>().First();
+            field.Text = "Knights";
+            field.SelectionStart = 0;
+            Press(field);
+            Assert.Equal("nights", field.Text);
+            Assert.False(asked);
+            Press(Get<TreeView>(form, "databaseObjectsTreeView"));
+            Assert.True(asked);
+        }
     }
 }

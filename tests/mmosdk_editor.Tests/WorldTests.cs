@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using mmosdk_editor;
 using Xunit;
@@ -91,6 +93,24 @@ public unsafe class WorldTests
             Assert.Throws<FormatException>(() => form.CreateNewMap(NewMap(out _, "2", "two")));
             Assert.Throws<OverflowException>(() => form.CreateNewMap(NewMap(out _, "-1", "2")));
             Assert.Equal(maps, Module1.Store_GetSize(Maps));
+        }
+    }
+
+    [Fact]
+    public void DottedHeightReadsAsTypedUnderACommaLocale()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var dialog = new NewMapForm();
+            Assert.Equal(0f, dialog.getDefaultHeight());
+            dialog.Controls["mapDefaultHeightTextBox"].Text = "1.5";
+            Assert.Equal(1.5f, dialog.getDefaultHeight());
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
         }
     }
 }
