@@ -1,5 +1,5 @@
 // Stand-in for the C++/CLI runtime's module bookkeeping (namespace g and its globals) that the
-// decompiled module start-up code in Modules.cpp.cs names.
+// decompiled module start-up code in Module1.Runtime.cs names.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,7 +1,7 @@
 // Stand-in for the parts of Microsoft's C++ runtime that the decompiled module calls: operator
 // new and delete, the bad_alloc thrower, the managed atexit tables and exit callbacks, and the
 // mixed-mode start-up state (native start-up flags, default-domain bookkeeping, the lock object)
-// that Modules.cpp.cs reads and writes.
+// that Module1.Runtime.cs reads and writes.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
