@@ -71,7 +71,7 @@ internal unsafe partial class Module1
                     {
                         byte* p = (byte*)item + columns[i].Offset;
                         if (columns[i].Kind == 's')
-                            SetString((std.cg*)p, reader.GetString(i));
+                            SetString((std.@string*)p, reader.GetString(i));
                         else if (columns[i].Kind == 'f')
                             *(float*)p = reader.GetFloat(i);
                         else
@@ -141,7 +141,7 @@ internal unsafe partial class Module1
         foreach (var c in StoreColumns[((int*)store)[3]])
         {
             byte* p = (byte*)item + c.Offset;
-            command.Parameters.AddWithValue("@" + c.Name, c.Kind == 's' ? GetString((std.cg*)p) : c.Kind == 'f' ? *(float*)p : (object)*(int*)p);
+            command.Parameters.AddWithValue("@" + c.Name, c.Kind == 's' ? GetString((std.@string*)p) : c.Kind == 'f' ? *(float*)p : (object)*(int*)p);
         }
         return command;
     }
@@ -200,23 +200,23 @@ internal unsafe partial class Module1
         for (int i = 0, size = StoreField(table, 2); i < size; i++)
             ((byte*)a)[i] = 0;
         foreach (var c in StoreColumns[table].Where(c => c.Kind == 's'))
-            ehy((std.cg*)((byte*)a + c.Offset), false, 0u);
+            ehy((std.@string*)((byte*)a + c.Offset), false, 0u);
         return a;
     }
 
     static void FreeRecord(void* a, int table)
     {
         foreach (var c in StoreColumns[table].Where(c => c.Kind == 's'))
-            ehy((std.cg*)((byte*)a + c.Offset), true, 0u);
+            ehy((std.@string*)((byte*)a + c.Offset), true, 0u);
         delete(a);
     }
 
-    internal static string GetString(std.cg* s) => Encoding.UTF8.GetString(16u <= (uint)*((int*)s + 5) ? *(byte**)s : (byte*)s, *((int*)s + 4));
+    internal static string GetString(std.@string* s) => Encoding.UTF8.GetString(16u <= (uint)*((int*)s + 5) ? *(byte**)s : (byte*)s, *((int*)s + 4));
 
     /// <summary>
     /// Assigns the text's UTF-8 bytes, through a std::string that refers to them in place.
     /// </summary>
-    internal static void SetString(std.cg* s, string value)
+    internal static void SetString(std.@string* s, string value)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(value + "\0");
         fixed (byte* b = bytes)
@@ -225,7 +225,7 @@ internal unsafe partial class Module1
             *(byte**)source = b;
             source[4] = bytes.Length - 1;
             source[5] = bytes.Length | 16;
-            ehu(s, (std.cg*)source, 0u, (uint)(bytes.Length - 1));
+            ehu(s, (std.@string*)source, 0u, (uint)(bytes.Length - 1));
         }
     }
 

@@ -194,7 +194,7 @@ internal unsafe partial class Module1
         std.wo* maps = GetMapList(GetMapManager(world));
         for (uint i = 0; i < GetSize(maps); i++)
             if (GetID(*GetAt(maps, i)) == mapId)
-                name = GetString((std.cg*)((byte*)*GetAt(maps, i) + 8));
+                name = GetString((std.@string*)((byte*)*GetAt(maps, i) + 8));
         Terrain terrain = TerrainOf(mapId);
         using (Graphics g = Control.FromHandle(*(IntPtr*)((int*)world + 5)).CreateGraphics())
         {

@@ -30,11 +30,11 @@ internal unsafe partial class Module1
     internal static void fhp(std.ya* a) => Tidy(a);
 
     /// <summary>Destroys the strings in [_First, _Last).</summary>
-    internal static void fqe(std.ya* a, std.cg* _First, std.cg* _Last)
+    internal static void fqe(std.ya* a, std.@string* _First, std.@string* _Last)
     {
         for (byte* p = (byte*)_First; p != (byte*)_Last; p += 24)
         {
-            ehy((std.cg*)p, true, 0u);
+            ehy((std.@string*)p, true, 0u);
         }
     }
 

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct cg { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct @string { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ya { }
     // Vector iterators passed by value (one 4-byte element pointer).
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct rn { } [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ro { } [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct rp { } [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct rq { }
@@ -42,7 +42,7 @@ namespace std
     internal struct ayo { } internal struct ayp { } internal struct ayq { } internal struct ayr { } internal struct ays { } internal struct ayt { } internal struct ayu { } internal struct ayv { }
     internal struct ayw { } internal struct ayx { } internal struct ayy { } internal struct ayz { } internal struct aza { } internal struct azb { } internal struct azc { } internal struct baw { }
     internal struct bay { } internal struct bba { } internal struct bbc { } internal struct bbe { } internal struct bbg { } internal struct bbi { } internal struct bbk { } internal struct bbm { }
-    internal struct bbo { } internal struct bbq { } internal struct bbs { } internal struct bbu { } internal struct bbw { } internal struct bby { } internal struct cr { } internal struct fg { }
+    internal struct bbo { } internal struct bbq { } internal struct bbs { } internal struct bbu { } internal struct bbw { } internal struct bby { } internal struct wstring { } internal struct fg { }
     internal struct gg { } internal struct gh { } internal struct go { } internal struct gp { } internal struct gq { } internal struct jo { } internal struct qr { } internal struct qt { }
     internal struct qv { } internal struct qw { } internal struct qx { } internal struct qy { } internal struct qz { } internal struct ra { } internal struct rb { } internal struct rc { }
     internal struct rd { } internal struct re { } internal struct rf { } internal struct rg { } internal struct rh { } internal struct ri { } internal struct rj { } internal struct rk { }

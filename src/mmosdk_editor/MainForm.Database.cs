@@ -61,19 +61,19 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)player + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)player + 8));
                 {
                     prop.Name = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)player + 32));
+                String val = Module1.GetString((std.@string*)((Byte*)player + 32));
                 {
                     prop.Password = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)player + 56));
+                String val = Module1.GetString((std.@string*)((Byte*)player + 56));
                 {
                     prop.Email = val;
                 }
@@ -97,19 +97,19 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)player + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)player + 8), val);
                 }
             }
             {
                 var val = prop.Password;
                 {
-                    Module1.SetString((std.cg*)((Byte*)player + 32), val);
+                    Module1.SetString((std.@string*)((Byte*)player + 32), val);
                 }
             }
             {
                 var val = prop.Email;
                 {
-                    Module1.SetString((std.cg*)((Byte*)player + 56), val);
+                    Module1.SetString((std.@string*)((Byte*)player + 56), val);
                 }
             }
             {
@@ -210,7 +210,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)character + 84));
+                String val = Module1.GetString((std.@string*)((Byte*)character + 84));
                 {
                     prop.Name = val;
                 }
@@ -342,7 +342,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)character + 84), val);
+                    Module1.SetString((std.@string*)((Byte*)character + 84), val);
                 }
             }
             {
@@ -431,7 +431,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobSpawn + 16));
+                String val = Module1.GetString((std.@string*)((Byte*)mobSpawn + 16));
                 {
                     prop.Name = val;
                 }
@@ -509,7 +509,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobSpawn + 16), val);
+                    Module1.SetString((std.@string*)((Byte*)mobSpawn + 16), val);
                 }
             }
             {
@@ -586,7 +586,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 8));
                 {
                     prop.Name = val;
                 }
@@ -640,7 +640,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 64));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 64));
                 {
                     prop.ModelName = val;
                 }
@@ -652,19 +652,19 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 92));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 92));
                 {
                     prop.SkinTexture1 = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 116));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 116));
                 {
                     prop.SkinTexture2 = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 140));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 140));
                 {
                     prop.SkinTexture3 = val;
                 }
@@ -676,7 +676,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)mobTemplate + 168));
+                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 168));
                 {
                     prop.AffilName = val;
                 }
@@ -694,7 +694,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 8), val);
                 }
             }
             {
@@ -748,7 +748,7 @@ namespace mmosdk_editor
             {
                 var val = prop.ModelName;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 64), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 64), val);
                 }
             }
             {
@@ -760,19 +760,19 @@ namespace mmosdk_editor
             {
                 var val = prop.SkinTexture1;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 92), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 92), val);
                 }
             }
             {
                 var val = prop.SkinTexture2;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 116), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 116), val);
                 }
             }
             {
                 var val = prop.SkinTexture3;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 140), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 140), val);
                 }
             }
             {
@@ -784,7 +784,7 @@ namespace mmosdk_editor
             {
                 var val = prop.AffilName;
                 {
-                    Module1.SetString((std.cg*)((Byte*)mobTemplate + 168), val);
+                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 168), val);
                 }
             }
         }
@@ -828,19 +828,19 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 8));
                 {
                     prop.Name = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 32));
+                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 32));
                 {
                     prop.Icon = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)itemTemplate + 56));
+                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 56));
                 {
                     prop.ModelName = val;
                 }
@@ -906,19 +906,19 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 8), val);
                 }
             }
             {
                 var val = prop.Icon;
                 {
-                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 32), val);
+                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 32), val);
                 }
             }
             {
                 var val = prop.ModelName;
                 {
-                    Module1.SetString((std.cg*)((Byte*)itemTemplate + 56), val);
+                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 56), val);
                 }
             }
             {
@@ -995,7 +995,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)lootTable + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)lootTable + 8));
                 {
                     prop.Name = val;
                 }
@@ -1133,7 +1133,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)lootTable + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)lootTable + 8), val);
                 }
             }
             {
@@ -1282,7 +1282,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)passiveTemplate + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 8));
                 {
                     prop.Name = val;
                 }
@@ -1300,7 +1300,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)passiveTemplate + 40));
+                String val = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 40));
                 {
                     prop.ModelName = val;
                 }
@@ -1318,7 +1318,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)passiveTemplate + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)passiveTemplate + 8), val);
                 }
             }
             {
@@ -1336,7 +1336,7 @@ namespace mmosdk_editor
             {
                 var val = prop.ModelName;
                 {
-                    Module1.SetString((std.cg*)((Byte*)passiveTemplate + 40), val);
+                    Module1.SetString((std.@string*)((Byte*)passiveTemplate + 40), val);
                 }
             }
         }
@@ -1371,7 +1371,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)passiveSpawn + 12));
+                String val = Module1.GetString((std.@string*)((Byte*)passiveSpawn + 12));
                 {
                     prop.Name = val;
                 }
@@ -1443,7 +1443,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)passiveSpawn + 12), val);
+                    Module1.SetString((std.@string*)((Byte*)passiveSpawn + 12), val);
                 }
             }
             {
@@ -1520,7 +1520,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)spell + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)spell + 8));
                 {
                     prop.Name = val;
                 }
@@ -1550,7 +1550,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)spell + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)spell + 8), val);
                 }
             }
             {
@@ -1591,7 +1591,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)quest + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)quest + 8));
                 {
                     prop.Name = val;
                 }
@@ -1639,7 +1639,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)quest + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)quest + 8), val);
                 }
             }
             {
@@ -1698,7 +1698,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)guild + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)guild + 8));
                 {
                     prop.Name = val;
                 }
@@ -1716,7 +1716,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)guild + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)guild + 8), val);
                 }
             }
         }
@@ -1745,7 +1745,7 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)achievement + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)achievement + 8));
                 {
                     prop.Name = val;
                 }
@@ -1763,7 +1763,7 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)achievement + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)achievement + 8), val);
                 }
             }
         }
@@ -1863,13 +1863,13 @@ namespace mmosdk_editor
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)map + 8));
+                String val = Module1.GetString((std.@string*)((Byte*)map + 8));
                 {
                     prop.Name = val;
                 }
             }
             {
-                String val = Module1.GetString((std.cg*)((Byte*)map + 32));
+                String val = Module1.GetString((std.@string*)((Byte*)map + 32));
                 {
                     prop.TextName = val;
                 }
@@ -1887,13 +1887,13 @@ namespace mmosdk_editor
             {
                 var val = prop.Name;
                 {
-                    Module1.SetString((std.cg*)((Byte*)map + 8), val);
+                    Module1.SetString((std.@string*)((Byte*)map + 8), val);
                 }
             }
             {
                 var val = prop.TextName;
                 {
-                    Module1.SetString((std.cg*)((Byte*)map + 32), val);
+                    Module1.SetString((std.@string*)((Byte*)map + 32), val);
                 }
             }
         }

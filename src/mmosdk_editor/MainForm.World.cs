@@ -15,7 +15,7 @@ namespace mmosdk_editor
             for (uint i = 0; i < Module1.GetSize(maps); i++)
             {
                 CMap* map = *Module1.GetAt(maps, i);
-                this.worldObjectsTreeView.Nodes.Add(Module1.GetID(map) + " " + Module1.GetString((std.cg*)((Byte*)map + 8))).Tag = Module1.GetID(map);
+                this.worldObjectsTreeView.Nodes.Add(Module1.GetID(map) + " " + Module1.GetString((std.@string*)((Byte*)map + 8))).Tag = Module1.GetID(map);
             }
         }
 
@@ -93,8 +93,8 @@ namespace mmosdk_editor
             float height = newMapForm.getDefaultHeight();
             CMap* map = Module1.CMap_CMap((CMap*)Module1.@new(56u));
             Module1.SetID(map, mapId);
-            Module1.SetString((std.cg*)((Byte*)map + 8), newMapForm.getMapName());
-            Module1.SetString((std.cg*)((Byte*)map + 32), newMapForm.getMapTextName());
+            Module1.SetString((std.@string*)((Byte*)map + 8), newMapForm.getMapName());
+            Module1.SetString((std.@string*)((Byte*)map + 32), newMapForm.getMapTextName());
             Module1.MapsStore_AddItem(*(void**)((Byte*)Module1.GetGame() + 176), map);
             Module1.CreateMap(Module1.GetGameWorld(), mapId, width, depth, height, newMapForm.getDefaultTexture());
             InitDatabaseDataNodeMaps();

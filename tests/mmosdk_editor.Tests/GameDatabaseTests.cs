@@ -63,16 +63,16 @@ public unsafe class GameDatabaseTests : IDisposable
         var template = Module1.CMobTemplate_CMobTemplate((CMobTemplate*)Module1.@new(192u));
         Module1.MobTemplatesStore_AddItem(Store(160), template);
         int id = Module1.GetID(template);
-        Module1.SetString((std.cg*)((byte*)template + 8), "A mob template named past fifteen");
-        Module1.SetString((std.cg*)((byte*)template + 168), "Affil");
+        Module1.SetString((std.@string*)((byte*)template + 8), "A mob template named past fifteen");
+        Module1.SetString((std.@string*)((byte*)template + 168), "Affil");
         Module1.SetMovementSpeed(template, 2.5f);
         Module1.SetHealthMax(template, 321);
         Module1.Store_SaveItem(Store(160), template);
         Module1.ShutdownGame();
         Module1.StartGame();
         var loaded = (CMobTemplate*)Module1.Store_Find(Store(160), id);
-        Assert.Equal("A mob template named past fifteen", Module1.GetString((std.cg*)((byte*)loaded + 8)));
-        Assert.Equal("Affil", Module1.GetString((std.cg*)((byte*)loaded + 168)));
+        Assert.Equal("A mob template named past fifteen", Module1.GetString((std.@string*)((byte*)loaded + 8)));
+        Assert.Equal("Affil", Module1.GetString((std.@string*)((byte*)loaded + 168)));
         Assert.Equal(2.5f, Module1.GetMovementSpeed(loaded));
         Assert.Equal(321, Module1.GetHealthMax(loaded));
     }
