@@ -200,14 +200,14 @@ internal unsafe partial class Module1
         for (int i = 0, size = StoreField(table, 2); i < size; i++)
             ((byte*)a)[i] = 0;
         foreach (var c in StoreColumns[table].Where(c => c.Kind == 's'))
-            ehy((std.@string*)((byte*)a + c.Offset), false, 0u);
+            Tidy((std.@string*)((byte*)a + c.Offset), false, 0u);
         return a;
     }
 
     static void FreeRecord(void* a, int table)
     {
         foreach (var c in StoreColumns[table].Where(c => c.Kind == 's'))
-            ehy((std.@string*)((byte*)a + c.Offset), true, 0u);
+            Tidy((std.@string*)((byte*)a + c.Offset), true, 0u);
         delete(a);
     }
 
@@ -225,7 +225,7 @@ internal unsafe partial class Module1
             *(byte**)source = b;
             source[4] = bytes.Length - 1;
             source[5] = bytes.Length | 16;
-            ehu(s, (std.@string*)source, 0u, (uint)(bytes.Length - 1));
+            Assign(s, (std.@string*)source, 0u, (uint)(bytes.Length - 1));
         }
     }
 

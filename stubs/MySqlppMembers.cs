@@ -51,8 +51,8 @@ internal unsafe partial class Module1
     /// <summary>Destroys a Field: its three strings.</summary>
     internal static void juz(mysqlpp.Field* a)
     {
-        ehy((std.@string*)a, true, 0u);
-        ehy((std.@string*)((byte*)a + 24), true, 0u);
-        ehy((std.@string*)((byte*)a + 48), true, 0u);
+        Tidy((std.@string*)a, true, 0u);
+        Tidy((std.@string*)((byte*)a + 24), true, 0u);
+        Tidy((std.@string*)((byte*)a + 48), true, 0u);
     }
 }

@@ -34,7 +34,7 @@ internal unsafe partial class Module1
     {
         for (byte* p = (byte*)_First; p != (byte*)_Last; p += 24)
         {
-            ehy((std.@string*)p, true, 0u);
+            Tidy((std.@string*)p, true, 0u);
         }
     }
 

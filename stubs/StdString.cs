@@ -1,5 +1,5 @@
 // Stand-in for MSVC's 32-bit std::string and std::wstring internals that the decompiled native
-// half calls (tidy, assign, copy, compare, swap). Layout: a 16-byte buffer holding the characters
+// half calls (tidy, assign, compare, swap). Layout: a 16-byte buffer holding the characters
 // while the capacity is below 16 bytes' worth (15 chars, or 7 wide chars), otherwise a pointer to
 // a heap block from @new in its first word; the size in chars at byte 16, the capacity at byte 20.
 // The characters are always followed by a zero char. std.@string is the narrow string, std.wstring the wide.
@@ -8,22 +8,19 @@ using System;
 internal unsafe partial class Module1
 {
     /// <summary>std::string::_Tidy(built, newsize): back to the inline buffer, keeping newsize chars.</summary>
-    internal static void ehy(std.@string* a, bool _Built, uint _Newsize) => StrTidy(a, 1u, _Built, _Newsize);
+    internal static void Tidy(std.@string* a, bool _Built, uint _Newsize) => StrTidy(a, 1u, _Built, _Newsize);
 
     /// <summary>std::string::assign(right).</summary>
-    internal static std.@string* eht(std.@string* a, std.@string* _Right) => (std.@string*)StrAssign(a, _Right, 0u, uint.MaxValue, 1u);
+    internal static std.@string* Assign(std.@string* a, std.@string* _Right) => (std.@string*)StrAssign(a, _Right, 0u, uint.MaxValue, 1u);
 
     /// <summary>std::string::assign(right, roff, count).</summary>
-    internal static std.@string* ehu(std.@string* a, std.@string* _Right, uint _Roff, uint _Count) => (std.@string*)StrAssign(a, _Right, _Roff, _Count, 1u);
-
-    /// <summary>Copy-constructs the string at _Dest from _Src.</summary>
-    internal static std.@string* ehr(std.@string* _Dest, std.@string* _Src) => CopyConstruct(_Dest, _Src);
+    internal static std.@string* Assign(std.@string* a, std.@string* _Right, uint _Roff, uint _Count) => (std.@string*)StrAssign(a, _Right, _Roff, _Count, 1u);
 
     /// <summary>
     /// std::string::compare(off, n0, ptr, count): the chars [off, off + n0) of a against count
     /// bytes at _Ptr, byte by byte as unsigned values, then by length. Returns -1, 0 or 1.
     /// </summary>
-    internal static int fdn(std.@string* a, uint _Off, uint _N0, sbyte* _Ptr, uint _Count)
+    internal static int Compare(std.@string* a, uint _Off, uint _N0, sbyte* _Ptr, uint _Count)
     {
         uint size = (uint)*((int*)a + 4);
         if (size < _Off)
@@ -48,13 +45,13 @@ internal unsafe partial class Module1
     }
 
     /// <summary>std::wstring::_Tidy(built, newsize).</summary>
-    internal static void fhh(std.wstring* a, bool _Built, uint _Newsize) => StrTidy(a, 2u, _Built, _Newsize);
+    internal static void Tidy(std.wstring* a, bool _Built, uint _Newsize) => StrTidy(a, 2u, _Built, _Newsize);
 
     /// <summary>std::wstring::assign(right, roff, count).</summary>
-    internal static std.wstring* fpr(std.wstring* a, std.wstring* _Right, uint _Roff, uint _Count) => (std.wstring*)StrAssign(a, _Right, _Roff, _Count, 2u);
+    internal static std.wstring* Assign(std.wstring* a, std.wstring* _Right, uint _Roff, uint _Count) => (std.wstring*)StrAssign(a, _Right, _Roff, _Count, 2u);
 
     /// <summary>Swaps the 16-byte buffer-or-pointer parts of two strings (SwapList swaps size and capacity).</summary>
-    internal static void kdc(std.@string* _Left, std.@string* _Right)
+    internal static void SwapBuffers(std.@string* _Left, std.@string* _Right)
     {
         int* l = (int*)_Left;
         int* r = (int*)_Right;
@@ -67,12 +64,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Iterator bookkeeping on swap: a release build keeps no iterator lists.</summary>
-    internal static void kin(std._Container_base0* a, std._Container_base0* _Right)
+    internal static void SwapAll(std._Container_base0* a, std._Container_base0* _Right)
     {
     }
 
     /// <summary>Orphaning all iterators: a release build keeps no iterator lists.</summary>
-    internal static void kim(std._Container_base0* a)
+    internal static void OrphanAll(std._Container_base0* a)
     {
     }
 
