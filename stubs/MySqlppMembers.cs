@@ -6,7 +6,7 @@
 internal unsafe partial class Module1
 {
     /// <summary>Copy-constructs a String: shares the buffer and raises the count.</summary>
-    internal static mysqlpp.String* kip(mysqlpp.String* a, mysqlpp.String* other)
+    internal static mysqlpp.String* CopyConstruct(mysqlpp.String* a, mysqlpp.String* other)
     {
         int buffer = *(int*)other;
         *(int*)a = buffer;
@@ -20,7 +20,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Destroys a String: the last owner frees the buffer's data, the buffer and the count.</summary>
-    internal static void kiq(mysqlpp.String* a)
+    internal static void Destroy(mysqlpp.String* a)
     {
         uint* count = *((uint**)a + 1);
         if (count != null && --*count == 0)
@@ -36,7 +36,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Swaps two Strings' buffer and count pointers.</summary>
-    internal static void kbg(mysqlpp.String* a, mysqlpp.String* other)
+    internal static void Swap(mysqlpp.String* a, mysqlpp.String* other)
     {
         int* l = (int*)a;
         int* r = (int*)other;
@@ -49,7 +49,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Destroys a Field: its three strings.</summary>
-    internal static void juz(mysqlpp.Field* a)
+    internal static void Destroy(mysqlpp.Field* a)
     {
         Tidy((std.@string*)a, true, 0u);
         Tidy((std.@string*)((byte*)a + 24), true, 0u);

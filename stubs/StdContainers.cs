@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     // ---- vector<std::string> (std.ya, 24-byte elements) and vector<vector<std::string>> (std.zq)
 
     /// <summary>Makes room for _Count more strings, growing the capacity by half or to fit.</summary>
-    internal static void fho(std.ya* a, uint _Count)
+    internal static void Reserve(std.ya* a, uint _Count)
     {
         int* v = (int*)a;
         uint size = (uint)(v[1] - v[0]) / 24u;
@@ -26,11 +26,8 @@ internal unsafe partial class Module1
         VecReallocate(v, GrowTo(cap, size + _Count, 178956970u), 24u);
     }
 
-    /// <summary>vector<std::string> destructor.</summary>
-    internal static void fhp(std.ya* a) => Tidy(a);
-
     /// <summary>Destroys the strings in [_First, _Last).</summary>
-    internal static void fqe(std.ya* a, std.@string* _First, std.@string* _Last)
+    internal static void Destroy(std.ya* a, std.@string* _First, std.@string* _Last)
     {
         for (byte* p = (byte*)_First; p != (byte*)_Last; p += 24)
         {
@@ -39,14 +36,14 @@ internal unsafe partial class Module1
     }
 
     /// <summary>vector<vector<std::string>> destructor: each 12-byte element, then the block.</summary>
-    internal static void fnl(std.zq* a)
+    internal static void Tidy(std.zq* a)
     {
         int* v = (int*)a;
         if (v[0] != 0)
         {
             for (byte* p = (byte*)v[0]; p != (byte*)v[1]; p += 12)
             {
-                fhp((std.ya*)p);
+                Destroy((std.ya*)p);
             }
         }
         VecFree(v);
@@ -55,124 +52,124 @@ internal unsafe partial class Module1
     // ---- vector<mysqlpp::String> (std.yf) and vector<mysqlpp::Field> (std.yi)
 
     /// <summary>Destroys the 8-byte mysqlpp::Strings in [_First, _Last).</summary>
-    internal static void fqx(std.yf* a, mysqlpp.String* _First, mysqlpp.String* _Last)
+    internal static void Destroy(std.yf* a, mysqlpp.String* _First, mysqlpp.String* _Last)
     {
         for (byte* p = (byte*)_First; p != (byte*)_Last; p += 8)
         {
-            kiq((mysqlpp.String*)p);
+            Destroy((mysqlpp.String*)p);
         }
     }
 
     /// <summary>Destroys the 88-byte mysqlpp::Fields in [_First, _Last).</summary>
-    internal static void frc(std.yi* a, void* _First, void* _Last)
+    internal static void Destroy(std.yi* a, void* _First, void* _Last)
     {
         for (byte* p = (byte*)_First; p != (byte*)_Last; p += 88)
         {
-            juz((mysqlpp.Field*)p);
+            Destroy((mysqlpp.Field*)p);
         }
     }
 
     // ---- vectors of 4-byte trivially destroyed elements: destructors
 
-    internal static void gen(std.ajn* a) => VecFree((int*)a);
+    internal static void Destroy(std.ajn* a) => VecFree((int*)a);
 
-    internal static void fsf(std.afn* a) => VecFree((int*)a);
+    internal static void Tidy(std.afn* a) => VecFree((int*)a);
 
-    internal static void fsv(std.afr* a) => VecFree((int*)a);
+    internal static void Tidy(std.afr* a) => VecFree((int*)a);
 
-    internal static void ftl(std.afv* a) => VecFree((int*)a);
+    internal static void Tidy(std.afv* a) => VecFree((int*)a);
 
-    internal static void fub(std.afz* a) => VecFree((int*)a);
+    internal static void Tidy(std.afz* a) => VecFree((int*)a);
 
-    internal static void fur(std.agd* a) => VecFree((int*)a);
+    internal static void Tidy(std.agd* a) => VecFree((int*)a);
 
-    internal static void fvh(std.agh* a) => VecFree((int*)a);
+    internal static void Tidy(std.agh* a) => VecFree((int*)a);
 
     // ---- bucket vectors: insert(_Where, _Count, *_Val), the iterator to the first new element in result
 
-    internal static void gyu(std.afn* a, std.aws* result, std.rn _Where, uint _Count, std.sc* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.afn* a, std.aws* result, std.rn _Where, uint _Count, std.sc* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void gzc(std.afr* a, std.awv* result, std.ro _Where, uint _Count, std.sd* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.afr* a, std.awv* result, std.ro _Where, uint _Count, std.sd* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void gzk(std.afv* a, std.awy* result, std.rp _Where, uint _Count, std.se* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.afv* a, std.awy* result, std.rp _Where, uint _Count, std.se* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void gzs(std.afz* a, std.axb* result, std.rq _Where, uint _Count, std.sf* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.afz* a, std.axb* result, std.rq _Where, uint _Count, std.sf* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void haa(std.agd* a, std.axe* result, std.rr _Where, uint _Count, std.sg* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agd* a, std.axe* result, std.rr _Where, uint _Count, std.sg* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hai(std.agh* a, std.axh* result, std.rs _Where, uint _Count, std.sh* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agh* a, std.axh* result, std.rs _Where, uint _Count, std.sh* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void haq(std.agl* a, std.axk* result, std.rt _Where, uint _Count, std.si* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agl* a, std.axk* result, std.rt _Where, uint _Count, std.si* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hay(std.agp* a, std.axn* result, std.ru _Where, uint _Count, std.sj* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agp* a, std.axn* result, std.ru _Where, uint _Count, std.sj* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hbg(std.agt* a, std.axq* result, std.rv _Where, uint _Count, std.sk* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agt* a, std.axq* result, std.rv _Where, uint _Count, std.sk* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hbo(std.agx* a, std.axt* result, std.rw _Where, uint _Count, std.sl* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.agx* a, std.axt* result, std.rw _Where, uint _Count, std.sl* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hbw(std.ahb* a, std.axw* result, std.rx _Where, uint _Count, std.sm* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.ahb* a, std.axw* result, std.rx _Where, uint _Count, std.sm* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
-    internal static void hce(std.ahf* a, std.axz* result, std.ry _Where, uint _Count, std.sn* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
+    internal static void InsertN(std.ahf* a, std.axz* result, std.ry _Where, uint _Count, std.sn* _Val) => VecInsertN((int*)a, (int*)result, *(int*)&_Where, _Count, *(int*)_Val);
 
     // ---- bucket vectors: uninitialized fill of _Count copies of *_Pval from _First
 
-    internal static void iru(std.sc* _First, uint _Count, std.sc* _Pval, std.aqi* _Al, std.sc* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sc* _First, uint _Count, std.sc* _Pval, std.aqi* _Al, std.sc* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void iry(std.sd* _First, uint _Count, std.sd* _Pval, std.aqo* _Al, std.sd* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sd* _First, uint _Count, std.sd* _Pval, std.aqo* _Al, std.sd* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void isc(std.se* _First, uint _Count, std.se* _Pval, std.aqu* _Al, std.se* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.se* _First, uint _Count, std.se* _Pval, std.aqu* _Al, std.se* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void isg(std.sf* _First, uint _Count, std.sf* _Pval, std.ara* _Al, std.sf* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sf* _First, uint _Count, std.sf* _Pval, std.ara* _Al, std.sf* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void isk(std.sg* _First, uint _Count, std.sg* _Pval, std.arg* _Al, std.sg* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sg* _First, uint _Count, std.sg* _Pval, std.arg* _Al, std.sg* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void iso(std.sh* _First, uint _Count, std.sh* _Pval, std.arm* _Al, std.sh* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sh* _First, uint _Count, std.sh* _Pval, std.arm* _Al, std.sh* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void iss(std.si* _First, uint _Count, std.si* _Pval, std.art* _Al, std.si* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.si* _First, uint _Count, std.si* _Pval, std.art* _Al, std.si* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void isw(std.sj* _First, uint _Count, std.sj* _Pval, std.arz* _Al, std.sj* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sj* _First, uint _Count, std.sj* _Pval, std.arz* _Al, std.sj* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void ita(std.sk* _First, uint _Count, std.sk* _Pval, std.asf* _Al, std.sk* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sk* _First, uint _Count, std.sk* _Pval, std.asf* _Al, std.sk* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void ite(std.sl* _First, uint _Count, std.sl* _Pval, std.asl* _Al, std.sl* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sl* _First, uint _Count, std.sl* _Pval, std.asl* _Al, std.sl* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void iti(std.sm* _First, uint _Count, std.sm* _Pval, std.asr* _Al, std.sm* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sm* _First, uint _Count, std.sm* _Pval, std.asr* _Al, std.sm* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void itm(std.sn* _First, uint _Count, std.sn* _Pval, std.asx* _Al, std.sn* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sn* _First, uint _Count, std.sn* _Pval, std.asx* _Al, std.sn* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void itq(std.so* _First, uint _Count, std.so* _Pval, std.atd* _Al, std.so* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.so* _First, uint _Count, std.so* _Pval, std.atd* _Al, std.so* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void itu(std.sp* _First, uint _Count, std.sp* _Pval, std.atj* _Al, std.sp* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sp* _First, uint _Count, std.sp* _Pval, std.atj* _Al, std.sp* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
-    internal static void ity(std.sq* _First, uint _Count, std.sq* _Pval, std.atp* _Al, std.sq* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
+    internal static void UninitializedFillN(std.sq* _First, uint _Count, std.sq* _Pval, std.atp* _Al, std.sq* _Valty, std._Nonscalar_ptr_iterator_tag _Tag) => Fill((int*)_First, _Count, *(int*)_Pval);
 
     // ---- lists: buy a 16-byte node linked to _Next and _Prev (a null link points at the node itself)
 
-    internal static std.alh* hft(std.ali* a, std.alh* _Next, std.alh* _Prev) => (std.alh*)BuyNode(_Next, _Prev);
+    internal static std.alh* BuyNode(std.ali* a, std.alh* _Next, std.alh* _Prev) => (std.alh*)BuyNode(_Next, _Prev);
 
-    internal static std.alo* hgd(std.alp* a, std.alo* _Next, std.alo* _Prev) => (std.alo*)BuyNode(_Next, _Prev);
+    internal static std.alo* BuyNode(std.alp* a, std.alo* _Next, std.alo* _Prev) => (std.alo*)BuyNode(_Next, _Prev);
 
-    internal static std.alv* hgn(std.alw* a, std.alv* _Next, std.alv* _Prev) => (std.alv*)BuyNode(_Next, _Prev);
+    internal static std.alv* BuyNode(std.alw* a, std.alv* _Next, std.alv* _Prev) => (std.alv*)BuyNode(_Next, _Prev);
 
-    internal static std.amc* hgx(std.amd* a, std.amc* _Next, std.amc* _Prev) => (std.amc*)BuyNode(_Next, _Prev);
+    internal static std.amc* BuyNode(std.amd* a, std.amc* _Next, std.amc* _Prev) => (std.amc*)BuyNode(_Next, _Prev);
 
-    internal static std.amj* hhh(std.amk* a, std.amj* _Next, std.amj* _Prev) => (std.amj*)BuyNode(_Next, _Prev);
+    internal static std.amj* BuyNode(std.amk* a, std.amj* _Next, std.amj* _Prev) => (std.amj*)BuyNode(_Next, _Prev);
 
-    internal static std.amq* hhr(std.amr* a, std.amq* _Next, std.amq* _Prev) => (std.amq*)BuyNode(_Next, _Prev);
+    internal static std.amq* BuyNode(std.amr* a, std.amq* _Next, std.amq* _Prev) => (std.amq*)BuyNode(_Next, _Prev);
 
-    internal static std.amx* hib(std.amy* a, std.amx* _Next, std.amx* _Prev) => (std.amx*)BuyNode(_Next, _Prev);
+    internal static std.amx* BuyNode(std.amy* a, std.amx* _Next, std.amx* _Prev) => (std.amx*)BuyNode(_Next, _Prev);
 
-    internal static std.anf* hil(std.ang* a, std.anf* _Next, std.anf* _Prev) => (std.anf*)BuyNode(_Next, _Prev);
+    internal static std.anf* BuyNode(std.ang* a, std.anf* _Next, std.anf* _Prev) => (std.anf*)BuyNode(_Next, _Prev);
 
-    internal static std.anm* hiv(std.ann* a, std.anm* _Next, std.anm* _Prev) => (std.anm*)BuyNode(_Next, _Prev);
+    internal static std.anm* BuyNode(std.ann* a, std.anm* _Next, std.anm* _Prev) => (std.anm*)BuyNode(_Next, _Prev);
 
-    internal static std.ant* hjf(std.anu* a, std.ant* _Next, std.ant* _Prev) => (std.ant*)BuyNode(_Next, _Prev);
+    internal static std.ant* BuyNode(std.anu* a, std.ant* _Next, std.ant* _Prev) => (std.ant*)BuyNode(_Next, _Prev);
 
-    internal static std.aoa* hjp(std.aob* a, std.aoa* _Next, std.aoa* _Prev) => (std.aoa*)BuyNode(_Next, _Prev);
+    internal static std.aoa* BuyNode(std.aob* a, std.aoa* _Next, std.aoa* _Prev) => (std.aoa*)BuyNode(_Next, _Prev);
 
-    internal static std.aoh* hjz(std.aoi* a, std.aoh* _Next, std.aoh* _Prev) => (std.aoh*)BuyNode(_Next, _Prev);
+    internal static std.aoh* BuyNode(std.aoi* a, std.aoh* _Next, std.aoh* _Prev) => (std.aoh*)BuyNode(_Next, _Prev);
 
-    internal static std.apc* hld(std.apd* a, std.apc* _Next, std.apc* _Prev) => (std.apc*)BuyNode(_Next, _Prev);
+    internal static std.apc* BuyNode(std.apd* a, std.apc* _Next, std.apc* _Prev) => (std.apc*)BuyNode(_Next, _Prev);
 
     // ---- helpers
 
