@@ -1,9 +1,9 @@
-// Stand-in for the C++/CLI runtime's module bookkeeping (namespace g and its globals) that the
-// decompiled module start-up code in Module1.Runtime.cs names.
+// Stand-in for the C++/CLI runtime's module bookkeeping (namespace CrtImplementationDetails and
+// its globals) that the decompiled module start-up code in Module1.Runtime.cs names.
 using System;
 using System.Runtime.InteropServices;
 
-namespace g
+namespace CrtImplementationDetails
 {
     internal static class Progress
     {
@@ -44,6 +44,6 @@ namespace g
 }
 
 /// <summary>A gcroot: one 4-byte GCHandle slot.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bou { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gcroot { }
 
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct _GUID { }

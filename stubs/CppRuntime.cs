@@ -5,7 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using g;
+using CrtImplementationDetails;
 
 internal unsafe partial class Module1
 {
@@ -27,7 +27,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Throws std::bad_alloc.</summary>
-    internal static void kid() => throw new OutOfMemoryException("bad allocation");
+    internal static void ThrowBadAlloc() => throw new OutOfMemoryException("bad allocation");
 
     internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
 
@@ -36,22 +36,22 @@ internal unsafe partial class Module1
 
     internal static __enative_startup_state __native_startup_state;
 
-    // Per-domain state: eed is this domain the default one, eei initialized, edy uninitialized
-    // (claimed once by OnDomainUnload), and the progress of the four start-up stages
-    // (eeb vtables, eeg native, eel per-process, eeo per-appdomain).
-    internal static bool eed;
-    internal static int eei, edy;
-    internal static Progress.State eeb, eeg, eel, eeo;
+    // Per-domain state: whether this domain is the default one, initialized, uninitialized
+    // (domainUninitialized is claimed once by OnDomainUnload), and the progress of the four
+    // start-up stages.
+    internal static bool isDefaultDomain;
+    internal static int domainInitialized, domainUninitialized;
+    internal static Progress.State vtablesProgress, nativeProgress, perProcessProgress, perAppDomainProgress;
 
-    // Default-domain state: eer entered (needs uninitialization), eeq per-process initializers run,
-    // ees native initializers run, efb native start-up done by this module (so it runs _cexit),
-    // eet the number of domains that initialized the module.
-    internal static bool eer, eeq, ees, efb;
-    internal static int eet;
+    // Default-domain state: entered (needs uninitialization), per-process and native initializers
+    // run, native start-up done by this module (so it runs _cexit), and the number of domains that
+    // initialized the module.
+    internal static bool defaultDomainEntered, perProcessInitialized, nativeInitialized, nativeStartedByModule;
+    internal static int domainCount;
 
-    // The lock object: efi is its GCHandle (0 when none), efj its reference count.
-    internal static nint efi;
-    internal static int efj;
+    // The lock object: lockHandle is its GCHandle (0 when none), lockRefCount its reference count.
+    internal static nint lockHandle;
+    internal static int lockRefCount;
 
     /// <summary>
     /// The module's initializer tables. The per-process table holds the dynamic initializers of
@@ -111,99 +111,99 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Whether the module has per-process initializers.</summary>
-    internal static bool kfv() => perProcessInitializers.Length != 0;
+    internal static bool HasPerProcessInitializers() => perProcessInitializers.Length != 0;
 
     /// <summary>Whether the module has native initializers.</summary>
-    internal static bool kfw() => nativeInitializers.Length != 0;
+    internal static bool HasNativeInitializers() => nativeInitializers.Length != 0;
 
     /// <summary>
     /// Initializes the default domain's share of the module: native initializers (once per
     /// process), then the per-process ones. Marks the default domain as entered.
     /// </summary>
-    internal static void kfz()
+    internal static void RunDefaultDomainInitializers()
     {
-        if (kfw() && !ees)
+        if (HasNativeInitializers() && !nativeInitialized)
         {
-            eeg = Progress.State.Started;
+            nativeProgress = Progress.State.Started;
             if (__native_startup_state == __enative_startup_state.__uninitialized)
             {
                 __native_startup_state = __enative_startup_state.__initializing;
                 RunInitializers(nativeInitializers);
                 __native_startup_state = __enative_startup_state.__initialized;
-                efb = true;
+                nativeStartedByModule = true;
             }
-            ees = true;
-            eeg = Progress.State.Completed;
+            nativeInitialized = true;
+            nativeProgress = Progress.State.Completed;
         }
-        if (kfv() && !eeq)
+        if (HasPerProcessInitializers() && !perProcessInitialized)
         {
-            eel = Progress.State.Started;
+            perProcessProgress = Progress.State.Started;
             RunInitializers(perProcessInitializers);
-            eeq = true;
-            eel = Progress.State.Completed;
+            perProcessInitialized = true;
+            perProcessProgress = Progress.State.Completed;
         }
-        eer = true;
+        defaultDomainEntered = true;
     }
 
     /// <summary>
     /// The module's start-up for the current domain (called by InitializeLanguageSupport).
     /// </summary>
-    internal static void kgn(LanguageSupport* support)
+    internal static void InitializeCurrentDomain(LanguageSupport* support)
     {
-        eed = AppDomain.CurrentDomain.IsDefaultAppDomain();
+        isDefaultDomain = AppDomain.CurrentDomain.IsDefaultAppDomain();
         // The translation has no vtables to fix up.
-        eeb = Progress.State.Completed;
+        vtablesProgress = Progress.State.Completed;
         if (NeedsInitialization())
         {
             InitializeDefaultDomain(support);
         }
         // Nor any per-appdomain globals.
-        eeo = Progress.State.Completed;
-        eei = 1;
+        perAppDomainProgress = Progress.State.Completed;
+        domainInitialized = 1;
         RegisterUnloadEvents(support);
     }
 
     /// <summary>The last domain has left: tear down the default domain's share if it was entered.</summary>
-    internal static void kgq()
+    internal static void UninitializeDefaultDomain()
     {
-        if (eer)
+        if (defaultDomainEntered)
         {
             DomainExitCallback(null);
         }
     }
 
-    /// <summary>Stores the lock object behind a new GCHandle in efi.</summary>
-    internal static void khd(object value) => efi = GCHandle.ToIntPtr(GCHandle.Alloc(value));
+    /// <summary>Stores the lock object behind a new GCHandle in lockHandle.</summary>
+    internal static void AllocLockHandle(object value) => lockHandle = GCHandle.ToIntPtr(GCHandle.Alloc(value));
 
     /// <summary>The lock object, or null when there is none.</summary>
-    internal static object khe() => efi != 0 ? GCHandle.FromIntPtr(efi).Target : null;
+    internal static object GetLockObject() => lockHandle != 0 ? GCHandle.FromIntPtr(lockHandle).Target : null;
 
     /// <summary>Releases the lock object's handle.</summary>
-    internal static void khf()
+    internal static void FreeLockHandle()
     {
-        if (efi != 0)
+        if (lockHandle != 0)
         {
-            GCHandle.FromIntPtr(efi).Free();
-            efi = 0;
+            GCHandle.FromIntPtr(lockHandle).Free();
+            lockHandle = 0;
         }
     }
 
     // The exit-time destructors that the per-process initializers register (RegisterExitHandler,
     // RegisterCleanup1..3). The global objects they destroyed in the original module are not part
     // of the translation, so there is nothing left for them to release.
-    internal static void kes()
+    internal static void ExitHandler()
     {
     }
 
-    internal static void fde()
+    internal static void Cleanup1()
     {
     }
 
-    internal static void fdg()
+    internal static void Cleanup2()
     {
     }
 
-    internal static void fdi()
+    internal static void Cleanup3()
     {
     }
 }
