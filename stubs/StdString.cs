@@ -50,7 +50,7 @@ internal unsafe partial class Module1
     /// <summary>std::wstring::assign(right, roff, count).</summary>
     internal static std.wstring* Assign(std.wstring* a, std.wstring* _Right, uint _Roff, uint _Count) => (std.wstring*)StrAssign(a, _Right, _Roff, _Count, 2u);
 
-    /// <summary>Swaps the 16-byte buffer-or-pointer parts of two strings (SwapList swaps size and capacity).</summary>
+    /// <summary>Swaps the 16-byte buffer-or-pointer parts of two strings (SwapString swaps size and capacity).</summary>
     internal static void SwapBuffers(std.@string* _Left, std.@string* _Right)
     {
         int* l = (int*)_Left;
