@@ -54,70 +54,20 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Players(CPlayerProp prop, CPlayer* player)
         {
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)player + 4));
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)player + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)player + 32));
-                {
-                    prop.Password = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)player + 56));
-                {
-                    prop.Email = val;
-                }
-            }
-            {
-                EAccessLevelM val = (EAccessLevelM)(*(Int32*)((Byte*)player + 80));
-                {
-                    prop.AccessLevel = val;
-                }
-            }
+            prop.ID = *(Int32*)((Byte*)player + 4);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)player + 8));
+            prop.Password = Module1.GetString((std.@string*)((Byte*)player + 32));
+            prop.Email = Module1.GetString((std.@string*)((Byte*)player + 56));
+            prop.AccessLevel = (EAccessLevelM)(*(Int32*)((Byte*)player + 80));
         }
 
         public unsafe void SavePropClassToObject_Players(CPlayer* player, CPlayerProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    *(Int32*)((Byte*)player + 4) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)player + 8), val);
-                }
-            }
-            {
-                var val = prop.Password;
-                {
-                    Module1.SetString((std.@string*)((Byte*)player + 32), val);
-                }
-            }
-            {
-                var val = prop.Email;
-                {
-                    Module1.SetString((std.@string*)((Byte*)player + 56), val);
-                }
-            }
-            {
-                var val = prop.AccessLevel;
-                {
-                    *(Int32*)((Byte*)player + 80) = (Int32)val;
-                }
-            }
+            *(Int32*)((Byte*)player + 4) = prop.ID;
+            Module1.SetString((std.@string*)((Byte*)player + 8), prop.Name);
+            Module1.SetString((std.@string*)((Byte*)player + 32), prop.Password);
+            Module1.SetString((std.@string*)((Byte*)player + 56), prop.Email);
+            *(Int32*)((Byte*)player + 80) = (Int32)prop.AccessLevel;
         }
 
         public unsafe void InitDatabaseDataNodeCharacters()
@@ -137,262 +87,52 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Characters(CCharacterProp prop, CCharacterObj* character)
         {
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 36));
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 40));
-                {
-                    prop.Level = val;
-                }
-            }
-            {
-                ERaceTypeM val = (ERaceTypeM)(*(Int32*)((Byte*)character + 44));
-                {
-                    prop.Race = val;
-                }
-            }
-            {
-                EClassType val = (EClassType)(*(Int32*)((Byte*)character + 48));
-                {   var val2 = (EClassTypeM)val;
-                    prop.Class = val2;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 52));
-                {
-                    prop.PlayerID = val;
-                }
-            }
-            {
-                EGenderTypeM val = (EGenderTypeM)(*(Int32*)((Byte*)character + 56));
-                {
-                    prop.Gender = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 60));
-                {
-                    prop.GuildID = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 64));
-                {
-                    prop.BagBackpack = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 68));
-                {
-                    prop.Bag2 = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 72));
-                {
-                    prop.Bag3 = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 76));
-                {
-                    prop.Bag4 = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 80));
-                {
-                    prop.Bag5 = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)character + 84));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)character + 108));
-                {
-                    prop.MapId = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 112));
-                {
-                    prop.X = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 116));
-                {
-                    prop.Y = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 120));
-                {
-                    prop.Z = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 124));
-                {
-                    prop.RotateX = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 128));
-                {
-                    prop.RotateY = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 132));
-                {
-                    prop.RotateZ = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)character + 136));
-                {
-                    prop.ScaleFactor = val;
-                }
-            }
+            prop.ID = *(Int32*)((Byte*)character + 36);
+            prop.Level = *(Int32*)((Byte*)character + 40);
+            prop.Race = (ERaceTypeM)(*(Int32*)((Byte*)character + 44));
+            prop.Class = (EClassTypeM)(EClassType)(*(Int32*)((Byte*)character + 48));
+            prop.PlayerID = *(Int32*)((Byte*)character + 52);
+            prop.Gender = (EGenderTypeM)(*(Int32*)((Byte*)character + 56));
+            prop.GuildID = *(Int32*)((Byte*)character + 60);
+            prop.BagBackpack = *(Int32*)((Byte*)character + 64);
+            prop.Bag2 = *(Int32*)((Byte*)character + 68);
+            prop.Bag3 = *(Int32*)((Byte*)character + 72);
+            prop.Bag4 = *(Int32*)((Byte*)character + 76);
+            prop.Bag5 = *(Int32*)((Byte*)character + 80);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)character + 84));
+            prop.MapId = *(Int32*)((Byte*)character + 108);
+            prop.X = *(Single*)((Byte*)character + 112);
+            prop.Y = *(Single*)((Byte*)character + 116);
+            prop.Z = *(Single*)((Byte*)character + 120);
+            prop.RotateX = *(Single*)((Byte*)character + 124);
+            prop.RotateY = *(Single*)((Byte*)character + 128);
+            prop.RotateZ = *(Single*)((Byte*)character + 132);
+            prop.ScaleFactor = *(Single*)((Byte*)character + 136);
         }
 
         public unsafe void SavePropClassToObject_Characters(CCharacterObj* character, CCharacterProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    *(Int32*)((Byte*)character + 36) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Level;
-                {
-                    *(Int32*)((Byte*)character + 40) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Race;
-                {
-                    *(Int32*)((Byte*)character + 44) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Class;
-                {
-                    *(Int32*)((Byte*)character + 48) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.PlayerID;
-                {
-                    *(Int32*)((Byte*)character + 52) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Gender;
-                {
-                    *(Int32*)((Byte*)character + 56) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.GuildID;
-                {
-                    *(Int32*)((Byte*)character + 60) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.BagBackpack;
-                {
-                    *(Int32*)((Byte*)character + 64) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Bag2;
-                {
-                    *(Int32*)((Byte*)character + 68) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Bag3;
-                {
-                    *(Int32*)((Byte*)character + 72) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Bag4;
-                {
-                    *(Int32*)((Byte*)character + 76) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Bag5;
-                {
-                    *(Int32*)((Byte*)character + 80) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)character + 84), val);
-                }
-            }
-            {
-                var val = prop.MapId;
-                {
-                    *(Int32*)((Byte*)character + 108) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.X;
-                {
-                    *(Single*)((Byte*)character + 112) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Y;
-                {
-                    *(Single*)((Byte*)character + 116) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Z;
-                {
-                    *(Single*)((Byte*)character + 120) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateX;
-                {
-                    *(Single*)((Byte*)character + 124) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateY;
-                {
-                    *(Single*)((Byte*)character + 128) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateZ;
-                {
-                    *(Single*)((Byte*)character + 132) = (Single)val;
-                }
-            }
-            {
-                var val = prop.ScaleFactor;
-                {
-                    *(Single*)((Byte*)character + 136) = (Single)val;
-                }
-            }
+            *(Int32*)((Byte*)character + 36) = prop.ID;
+            *(Int32*)((Byte*)character + 40) = prop.Level;
+            *(Int32*)((Byte*)character + 44) = (Int32)prop.Race;
+            *(Int32*)((Byte*)character + 48) = (Int32)prop.Class;
+            *(Int32*)((Byte*)character + 52) = prop.PlayerID;
+            *(Int32*)((Byte*)character + 56) = (Int32)prop.Gender;
+            *(Int32*)((Byte*)character + 60) = prop.GuildID;
+            *(Int32*)((Byte*)character + 64) = prop.BagBackpack;
+            *(Int32*)((Byte*)character + 68) = prop.Bag2;
+            *(Int32*)((Byte*)character + 72) = prop.Bag3;
+            *(Int32*)((Byte*)character + 76) = prop.Bag4;
+            *(Int32*)((Byte*)character + 80) = prop.Bag5;
+            Module1.SetString((std.@string*)((Byte*)character + 84), prop.Name);
+            *(Int32*)((Byte*)character + 108) = prop.MapId;
+            *(Single*)((Byte*)character + 112) = prop.X;
+            *(Single*)((Byte*)character + 116) = prop.Y;
+            *(Single*)((Byte*)character + 120) = prop.Z;
+            *(Single*)((Byte*)character + 124) = prop.RotateX;
+            *(Single*)((Byte*)character + 128) = prop.RotateY;
+            *(Single*)((Byte*)character + 132) = prop.RotateZ;
+            *(Single*)((Byte*)character + 136) = prop.ScaleFactor;
         }
 
         public unsafe void InitDatabaseDataNodeMobSpawns()
@@ -412,154 +152,34 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_MobSpawns(CMobSpawnProp prop, CMobSpawnObj* mobSpawn)
         {
-            {
-                Int32 val = Module1.GetID(mobSpawn);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLevel(mobSpawn);
-                {
-                    prop.Level = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetTemplateID(mobSpawn);
-                {
-                    prop.TemplateID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobSpawn + 16));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)mobSpawn + 40));
-                {
-                    prop.MapId = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 44));
-                {
-                    prop.X = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 48));
-                {
-                    prop.Y = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 52));
-                {
-                    prop.Z = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 56));
-                {
-                    prop.RotateX = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 60));
-                {
-                    prop.RotateY = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 64));
-                {
-                    prop.RotateZ = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)mobSpawn + 68));
-                {
-                    prop.ScaleFactor = val;
-                }
-            }
+            prop.ID = Module1.GetID(mobSpawn);
+            prop.Level = Module1.GetLevel(mobSpawn);
+            prop.TemplateID = Module1.GetTemplateID(mobSpawn);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)mobSpawn + 16));
+            prop.MapId = *(Int32*)((Byte*)mobSpawn + 40);
+            prop.X = *(Single*)((Byte*)mobSpawn + 44);
+            prop.Y = *(Single*)((Byte*)mobSpawn + 48);
+            prop.Z = *(Single*)((Byte*)mobSpawn + 52);
+            prop.RotateX = *(Single*)((Byte*)mobSpawn + 56);
+            prop.RotateY = *(Single*)((Byte*)mobSpawn + 60);
+            prop.RotateZ = *(Single*)((Byte*)mobSpawn + 64);
+            prop.ScaleFactor = *(Single*)((Byte*)mobSpawn + 68);
         }
 
         public unsafe void SavePropClassToObject_MobSpawns(CMobSpawnObj* mobSpawn, CMobSpawnProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(mobSpawn, val);
-                }
-            }
-            {
-                var val = prop.Level;
-                {
-                    Module1.SetLevel(mobSpawn, val);
-                }
-            }
-            {
-                var val = prop.TemplateID;
-                {
-                    Module1.SetTemplateID(mobSpawn, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobSpawn + 16), val);
-                }
-            }
-            {
-                var val = prop.MapId;
-                {
-                    *(Int32*)((Byte*)mobSpawn + 40) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.X;
-                {
-                    *(Single*)((Byte*)mobSpawn + 44) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Y;
-                {
-                    *(Single*)((Byte*)mobSpawn + 48) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Z;
-                {
-                    *(Single*)((Byte*)mobSpawn + 52) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateX;
-                {
-                    *(Single*)((Byte*)mobSpawn + 56) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateY;
-                {
-                    *(Single*)((Byte*)mobSpawn + 60) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateZ;
-                {
-                    *(Single*)((Byte*)mobSpawn + 64) = (Single)val;
-                }
-            }
-            {
-                var val = prop.ScaleFactor;
-                {
-                    *(Single*)((Byte*)mobSpawn + 68) = (Single)val;
-                }
-            }
+            Module1.SetID(mobSpawn, prop.ID);
+            Module1.SetLevel(mobSpawn, prop.Level);
+            Module1.SetTemplateID(mobSpawn, prop.TemplateID);
+            Module1.SetString((std.@string*)((Byte*)mobSpawn + 16), prop.Name);
+            *(Int32*)((Byte*)mobSpawn + 40) = prop.MapId;
+            *(Single*)((Byte*)mobSpawn + 44) = prop.X;
+            *(Single*)((Byte*)mobSpawn + 48) = prop.Y;
+            *(Single*)((Byte*)mobSpawn + 52) = prop.Z;
+            *(Single*)((Byte*)mobSpawn + 56) = prop.RotateX;
+            *(Single*)((Byte*)mobSpawn + 60) = prop.RotateY;
+            *(Single*)((Byte*)mobSpawn + 64) = prop.RotateZ;
+            *(Single*)((Byte*)mobSpawn + 68) = prop.ScaleFactor;
         }
 
         public unsafe void InitDatabaseDataNodeMobTemplates()
@@ -579,214 +199,44 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_MobTemplates(CMobTemplateProp prop, CMobTemplate* mobTemplate)
         {
-            {
-                Int32 val = Module1.GetID(mobTemplate);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                EClassType val = Module1.GetClass(mobTemplate);
-                {   var val2 = (EClassTypeM)val;
-                    prop.Class = val2;
-                }
-            }
-            {
-                EMobType val = Module1.GetMobType(mobTemplate);
-                {   var val2 = (EMobTypeM)val;
-                    prop.MobType = val2;
-                }
-            }
-            {
-                Int32 val = Module1.GetLevelMin(mobTemplate);
-                {
-                    prop.LevelMin = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLevelMax(mobTemplate);
-                {
-                    prop.LevelMax = val;
-                }
-            }
-            {
-                Single val = Module1.GetMovementSpeed(mobTemplate);
-                {
-                    prop.MovementSpeed = val;
-                }
-            }
-            {
-                Single val = Module1.GetMovementRadius(mobTemplate);
-                {
-                    prop.MovementRadius = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTableID(mobTemplate);
-                {
-                    prop.LootTableID = val;
-                }
-            }
-            {
-                Single val = Module1.GetScaleFactor(mobTemplate);
-                {
-                    prop.ScaleFactor = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 64));
-                {
-                    prop.ModelName = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetSkin(mobTemplate);
-                {
-                    prop.Skin = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 92));
-                {
-                    prop.SkinTexture1 = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 116));
-                {
-                    prop.SkinTexture2 = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 140));
-                {
-                    prop.SkinTexture3 = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetHealthMax(mobTemplate);
-                {
-                    prop.HealthMax = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)mobTemplate + 168));
-                {
-                    prop.AffilName = val;
-                }
-            }
+            prop.ID = Module1.GetID(mobTemplate);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)mobTemplate + 8));
+            prop.Class = (EClassTypeM)Module1.GetClass(mobTemplate);
+            prop.MobType = (EMobTypeM)Module1.GetMobType(mobTemplate);
+            prop.LevelMin = Module1.GetLevelMin(mobTemplate);
+            prop.LevelMax = Module1.GetLevelMax(mobTemplate);
+            prop.MovementSpeed = Module1.GetMovementSpeed(mobTemplate);
+            prop.MovementRadius = Module1.GetMovementRadius(mobTemplate);
+            prop.LootTableID = Module1.GetLootTableID(mobTemplate);
+            prop.ScaleFactor = Module1.GetScaleFactor(mobTemplate);
+            prop.ModelName = Module1.GetString((std.@string*)((Byte*)mobTemplate + 64));
+            prop.Skin = Module1.GetSkin(mobTemplate);
+            prop.SkinTexture1 = Module1.GetString((std.@string*)((Byte*)mobTemplate + 92));
+            prop.SkinTexture2 = Module1.GetString((std.@string*)((Byte*)mobTemplate + 116));
+            prop.SkinTexture3 = Module1.GetString((std.@string*)((Byte*)mobTemplate + 140));
+            prop.HealthMax = Module1.GetHealthMax(mobTemplate);
+            prop.AffilName = Module1.GetString((std.@string*)((Byte*)mobTemplate + 168));
         }
 
         public unsafe void SavePropClassToObject_MobTemplates(CMobTemplate* mobTemplate, CMobTemplateProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 8), val);
-                }
-            }
-            {
-                var val = prop.Class;
-                {
-                    Module1.SetClass(mobTemplate, (EClassType)val);
-                }
-            }
-            {
-                var val = prop.MobType;
-                {
-                    Module1.SetMobType(mobTemplate, (EMobType)val);
-                }
-            }
-            {
-                var val = prop.LevelMin;
-                {
-                    Module1.SetLevelMin(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.LevelMax;
-                {
-                    Module1.SetLevelMax(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.MovementSpeed;
-                {
-                    Module1.SetMovementSpeed(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.MovementRadius;
-                {
-                    Module1.SetMovementRadius(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.LootTableID;
-                {
-                    Module1.SetLootTableID(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.ScaleFactor;
-                {
-                    Module1.SetScaleFactor(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.ModelName;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 64), val);
-                }
-            }
-            {
-                var val = prop.Skin;
-                {
-                    Module1.SetSkin(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.SkinTexture1;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 92), val);
-                }
-            }
-            {
-                var val = prop.SkinTexture2;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 116), val);
-                }
-            }
-            {
-                var val = prop.SkinTexture3;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 140), val);
-                }
-            }
-            {
-                var val = prop.HealthMax;
-                {
-                    Module1.SetHealthMax(mobTemplate, val);
-                }
-            }
-            {
-                var val = prop.AffilName;
-                {
-                    Module1.SetString((std.@string*)((Byte*)mobTemplate + 168), val);
-                }
-            }
+            Module1.SetID(mobTemplate, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 8), prop.Name);
+            Module1.SetClass(mobTemplate, (EClassType)prop.Class);
+            Module1.SetMobType(mobTemplate, (EMobType)prop.MobType);
+            Module1.SetLevelMin(mobTemplate, prop.LevelMin);
+            Module1.SetLevelMax(mobTemplate, prop.LevelMax);
+            Module1.SetMovementSpeed(mobTemplate, prop.MovementSpeed);
+            Module1.SetMovementRadius(mobTemplate, prop.MovementRadius);
+            Module1.SetLootTableID(mobTemplate, prop.LootTableID);
+            Module1.SetScaleFactor(mobTemplate, prop.ScaleFactor);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 64), prop.ModelName);
+            Module1.SetSkin(mobTemplate, prop.Skin);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 92), prop.SkinTexture1);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 116), prop.SkinTexture2);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 140), prop.SkinTexture3);
+            Module1.SetHealthMax(mobTemplate, prop.HealthMax);
+            Module1.SetString((std.@string*)((Byte*)mobTemplate + 168), prop.AffilName);
         }
 
         public unsafe void InitDatabaseDataNodeItems()
@@ -821,154 +271,34 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_ItemTemplates(CItemTemplateProp prop, CItemTemplate* itemTemplate)
         {
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 4));
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 32));
-                {
-                    prop.Icon = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)itemTemplate + 56));
-                {
-                    prop.ModelName = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 80));
-                {
-                    prop.ItemLevel = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 84));
-                {
-                    prop.RequiredLevel = val;
-                }
-            }
-            {
-                EItemTypeM val = (EItemTypeM)(*(Int32*)((Byte*)itemTemplate + 88));
-                {
-                    prop.Type = val;
-                }
-            }
-            {
-                EItemQualityM val = (EItemQualityM)(*(Int32*)((Byte*)itemTemplate + 92));
-                {
-                    prop.Quality = val;
-                }
-            }
-            {
-                EItemSlotM val = (EItemSlotM)(*(Int32*)((Byte*)itemTemplate + 96));
-                {
-                    prop.Slot = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 100));
-                {
-                    prop.DurabilityMax = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 104));
-                {
-                    prop.StackAmount = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)itemTemplate + 108));
-                {
-                    prop.ContainerSlots = val;
-                }
-            }
+            prop.ID = *(Int32*)((Byte*)itemTemplate + 4);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)itemTemplate + 8));
+            prop.Icon = Module1.GetString((std.@string*)((Byte*)itemTemplate + 32));
+            prop.ModelName = Module1.GetString((std.@string*)((Byte*)itemTemplate + 56));
+            prop.ItemLevel = *(Int32*)((Byte*)itemTemplate + 80);
+            prop.RequiredLevel = *(Int32*)((Byte*)itemTemplate + 84);
+            prop.Type = (EItemTypeM)(*(Int32*)((Byte*)itemTemplate + 88));
+            prop.Quality = (EItemQualityM)(*(Int32*)((Byte*)itemTemplate + 92));
+            prop.Slot = (EItemSlotM)(*(Int32*)((Byte*)itemTemplate + 96));
+            prop.DurabilityMax = *(Int32*)((Byte*)itemTemplate + 100);
+            prop.StackAmount = *(Int32*)((Byte*)itemTemplate + 104);
+            prop.ContainerSlots = *(Int32*)((Byte*)itemTemplate + 108);
         }
 
         public unsafe void SavePropClassToObject_ItemTemplates(CItemTemplate* itemTemplate, CItemTemplateProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 4) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 8), val);
-                }
-            }
-            {
-                var val = prop.Icon;
-                {
-                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 32), val);
-                }
-            }
-            {
-                var val = prop.ModelName;
-                {
-                    Module1.SetString((std.@string*)((Byte*)itemTemplate + 56), val);
-                }
-            }
-            {
-                var val = prop.ItemLevel;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 80) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.RequiredLevel;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 84) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Type;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 88) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Quality;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 92) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.Slot;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 96) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.DurabilityMax;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 100) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.StackAmount;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 104) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.ContainerSlots;
-                {
-                    *(Int32*)((Byte*)itemTemplate + 108) = (Int32)val;
-                }
-            }
+            *(Int32*)((Byte*)itemTemplate + 4) = prop.ID;
+            Module1.SetString((std.@string*)((Byte*)itemTemplate + 8), prop.Name);
+            Module1.SetString((std.@string*)((Byte*)itemTemplate + 32), prop.Icon);
+            Module1.SetString((std.@string*)((Byte*)itemTemplate + 56), prop.ModelName);
+            *(Int32*)((Byte*)itemTemplate + 80) = prop.ItemLevel;
+            *(Int32*)((Byte*)itemTemplate + 84) = prop.RequiredLevel;
+            *(Int32*)((Byte*)itemTemplate + 88) = (Int32)prop.Type;
+            *(Int32*)((Byte*)itemTemplate + 92) = (Int32)prop.Quality;
+            *(Int32*)((Byte*)itemTemplate + 96) = (Int32)prop.Slot;
+            *(Int32*)((Byte*)itemTemplate + 100) = prop.DurabilityMax;
+            *(Int32*)((Byte*)itemTemplate + 104) = prop.StackAmount;
+            *(Int32*)((Byte*)itemTemplate + 108) = prop.ContainerSlots;
         }
 
         public unsafe void InitDatabaseDataNodeLootTables()
@@ -988,274 +318,54 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_LootTables(CLootTableProp prop, CLootTable* lootTable)
         {
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)lootTable + 4));
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)lootTable + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItem1ID(lootTable);
-                {
-                    prop.Item1ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetItem1Chance(lootTable);
-                {
-                    prop.Item1Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItem2ID(lootTable);
-                {
-                    prop.Item2ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetItem2Chance(lootTable);
-                {
-                    prop.Item2Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItem3ID(lootTable);
-                {
-                    prop.Item3ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetItem3Chance(lootTable);
-                {
-                    prop.Item3Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItem4ID(lootTable);
-                {
-                    prop.Item4ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetItem4Chance(lootTable);
-                {
-                    prop.Item4Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItem5ID(lootTable);
-                {
-                    prop.Item5ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetItem5Chance(lootTable);
-                {
-                    prop.Item5Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTable1ID(lootTable);
-                {
-                    prop.LootTable1ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetLootTable1Chance(lootTable);
-                {
-                    prop.LootTable1Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTable2ID(lootTable);
-                {
-                    prop.LootTable2ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetLootTable2Chance(lootTable);
-                {
-                    prop.LootTable2Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTable3ID(lootTable);
-                {
-                    prop.LootTable3ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetLootTable3Chance(lootTable);
-                {
-                    prop.LootTable3Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTable4ID(lootTable);
-                {
-                    prop.LootTable4ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetLootTable4Chance(lootTable);
-                {
-                    prop.LootTable4Chance = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetLootTable5ID(lootTable);
-                {
-                    prop.LootTable5ID = val;
-                }
-            }
-            {
-                Single val = Module1.GetLootTable5Chance(lootTable);
-                {
-                    prop.LootTable5Chance = val;
-                }
-            }
+            prop.ID = *(Int32*)((Byte*)lootTable + 4);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)lootTable + 8));
+            prop.Item1ID = Module1.GetItem1ID(lootTable);
+            prop.Item1Chance = Module1.GetItem1Chance(lootTable);
+            prop.Item2ID = Module1.GetItem2ID(lootTable);
+            prop.Item2Chance = Module1.GetItem2Chance(lootTable);
+            prop.Item3ID = Module1.GetItem3ID(lootTable);
+            prop.Item3Chance = Module1.GetItem3Chance(lootTable);
+            prop.Item4ID = Module1.GetItem4ID(lootTable);
+            prop.Item4Chance = Module1.GetItem4Chance(lootTable);
+            prop.Item5ID = Module1.GetItem5ID(lootTable);
+            prop.Item5Chance = Module1.GetItem5Chance(lootTable);
+            prop.LootTable1ID = Module1.GetLootTable1ID(lootTable);
+            prop.LootTable1Chance = Module1.GetLootTable1Chance(lootTable);
+            prop.LootTable2ID = Module1.GetLootTable2ID(lootTable);
+            prop.LootTable2Chance = Module1.GetLootTable2Chance(lootTable);
+            prop.LootTable3ID = Module1.GetLootTable3ID(lootTable);
+            prop.LootTable3Chance = Module1.GetLootTable3Chance(lootTable);
+            prop.LootTable4ID = Module1.GetLootTable4ID(lootTable);
+            prop.LootTable4Chance = Module1.GetLootTable4Chance(lootTable);
+            prop.LootTable5ID = Module1.GetLootTable5ID(lootTable);
+            prop.LootTable5Chance = Module1.GetLootTable5Chance(lootTable);
         }
 
         public unsafe void SavePropClassToObject_LootTables(CLootTable* lootTable, CLootTableProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)lootTable + 8), val);
-                }
-            }
-            {
-                var val = prop.Item1ID;
-                {
-                    Module1.SetItem1ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item1Chance;
-                {
-                    Module1.SetItem1Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item2ID;
-                {
-                    Module1.SetItem2ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item2Chance;
-                {
-                    Module1.SetItem2Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item3ID;
-                {
-                    Module1.SetItem3ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item3Chance;
-                {
-                    Module1.SetItem3Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item4ID;
-                {
-                    Module1.SetItem4ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item4Chance;
-                {
-                    Module1.SetItem4Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item5ID;
-                {
-                    Module1.SetItem5ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.Item5Chance;
-                {
-                    Module1.SetItem5Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable1ID;
-                {
-                    Module1.SetLootTable1ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable1Chance;
-                {
-                    Module1.SetLootTable1Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable2ID;
-                {
-                    Module1.SetLootTable2ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable2Chance;
-                {
-                    Module1.SetLootTable2Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable3ID;
-                {
-                    Module1.SetLootTable3ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable3Chance;
-                {
-                    Module1.SetLootTable3Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable4ID;
-                {
-                    Module1.SetLootTable4ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable4Chance;
-                {
-                    Module1.SetLootTable4Chance(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable5ID;
-                {
-                    Module1.SetLootTable5ID(lootTable, val);
-                }
-            }
-            {
-                var val = prop.LootTable5Chance;
-                {
-                    Module1.SetLootTable5Chance(lootTable, val);
-                }
-            }
+            Module1.SetID(lootTable, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)lootTable + 8), prop.Name);
+            Module1.SetItem1ID(lootTable, prop.Item1ID);
+            Module1.SetItem1Chance(lootTable, prop.Item1Chance);
+            Module1.SetItem2ID(lootTable, prop.Item2ID);
+            Module1.SetItem2Chance(lootTable, prop.Item2Chance);
+            Module1.SetItem3ID(lootTable, prop.Item3ID);
+            Module1.SetItem3Chance(lootTable, prop.Item3Chance);
+            Module1.SetItem4ID(lootTable, prop.Item4ID);
+            Module1.SetItem4Chance(lootTable, prop.Item4Chance);
+            Module1.SetItem5ID(lootTable, prop.Item5ID);
+            Module1.SetItem5Chance(lootTable, prop.Item5Chance);
+            Module1.SetLootTable1ID(lootTable, prop.LootTable1ID);
+            Module1.SetLootTable1Chance(lootTable, prop.LootTable1Chance);
+            Module1.SetLootTable2ID(lootTable, prop.LootTable2ID);
+            Module1.SetLootTable2Chance(lootTable, prop.LootTable2Chance);
+            Module1.SetLootTable3ID(lootTable, prop.LootTable3ID);
+            Module1.SetLootTable3Chance(lootTable, prop.LootTable3Chance);
+            Module1.SetLootTable4ID(lootTable, prop.LootTable4ID);
+            Module1.SetLootTable4Chance(lootTable, prop.LootTable4Chance);
+            Module1.SetLootTable5ID(lootTable, prop.LootTable5ID);
+            Module1.SetLootTable5Chance(lootTable, prop.LootTable5Chance);
         }
 
         public unsafe void InitDatabaseDataNodePassiveTemplates()
@@ -1275,70 +385,20 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_PassiveTemplates(CPassiveTemplateProp prop, CPassiveTemplate* passiveTemplate)
         {
-            {
-                Int32 val = Module1.GetID(passiveTemplate);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                EPassiveType val = Module1.GetPassiveType(passiveTemplate);
-                {   var val2 = (EPassiveTypeM)val;
-                    prop.PassiveType = val2;
-                }
-            }
-            {
-                Single val = Module1.GetScaleFactor(passiveTemplate);
-                {
-                    prop.ScaleFactor = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 40));
-                {
-                    prop.ModelName = val;
-                }
-            }
+            prop.ID = Module1.GetID(passiveTemplate);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 8));
+            prop.PassiveType = (EPassiveTypeM)Module1.GetPassiveType(passiveTemplate);
+            prop.ScaleFactor = Module1.GetScaleFactor(passiveTemplate);
+            prop.ModelName = Module1.GetString((std.@string*)((Byte*)passiveTemplate + 40));
         }
 
         public unsafe void SavePropClassToObject_PassiveTemplates(CPassiveTemplate* passiveTemplate, CPassiveTemplateProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(passiveTemplate, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)passiveTemplate + 8), val);
-                }
-            }
-            {
-                var val = prop.PassiveType;
-                {
-                    Module1.SetPassiveType(passiveTemplate, (EPassiveType)val);
-                }
-            }
-            {
-                var val = prop.ScaleFactor;
-                {
-                    Module1.SetScaleFactor(passiveTemplate, val);
-                }
-            }
-            {
-                var val = prop.ModelName;
-                {
-                    Module1.SetString((std.@string*)((Byte*)passiveTemplate + 40), val);
-                }
-            }
+            Module1.SetID(passiveTemplate, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)passiveTemplate + 8), prop.Name);
+            Module1.SetPassiveType(passiveTemplate, (EPassiveType)prop.PassiveType);
+            Module1.SetScaleFactor(passiveTemplate, prop.ScaleFactor);
+            Module1.SetString((std.@string*)((Byte*)passiveTemplate + 40), prop.ModelName);
         }
 
         public unsafe void InitDatabaseDataNodePassiveSpawns()
@@ -1358,142 +418,32 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_PassiveSpawns(CPassiveSpawnProp prop, CPassiveSpawnObj* passiveSpawn)
         {
-            {
-                Int32 val = Module1.GetID(passiveSpawn);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetTemplateID(passiveSpawn);
-                {
-                    prop.TemplateID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)passiveSpawn + 12));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                Int32 val = (Int32)(*(Int32*)((Byte*)passiveSpawn + 36));
-                {
-                    prop.MapId = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 40));
-                {
-                    prop.X = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 44));
-                {
-                    prop.Y = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 48));
-                {
-                    prop.Z = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 52));
-                {
-                    prop.RotateX = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 56));
-                {
-                    prop.RotateY = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 60));
-                {
-                    prop.RotateZ = val;
-                }
-            }
-            {
-                Single val = (Single)(*(Single*)((Byte*)passiveSpawn + 64));
-                {
-                    prop.ScaleFactor = val;
-                }
-            }
+            prop.ID = Module1.GetID(passiveSpawn);
+            prop.TemplateID = Module1.GetTemplateID(passiveSpawn);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)passiveSpawn + 12));
+            prop.MapId = *(Int32*)((Byte*)passiveSpawn + 36);
+            prop.X = *(Single*)((Byte*)passiveSpawn + 40);
+            prop.Y = *(Single*)((Byte*)passiveSpawn + 44);
+            prop.Z = *(Single*)((Byte*)passiveSpawn + 48);
+            prop.RotateX = *(Single*)((Byte*)passiveSpawn + 52);
+            prop.RotateY = *(Single*)((Byte*)passiveSpawn + 56);
+            prop.RotateZ = *(Single*)((Byte*)passiveSpawn + 60);
+            prop.ScaleFactor = *(Single*)((Byte*)passiveSpawn + 64);
         }
 
         public unsafe void SavePropClassToObject_PassiveSpawns(CPassiveSpawnObj* passiveSpawn, CPassiveSpawnProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(passiveSpawn, val);
-                }
-            }
-            {
-                var val = prop.TemplateID;
-                {
-                    Module1.SetTemplateID(passiveSpawn, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)passiveSpawn + 12), val);
-                }
-            }
-            {
-                var val = prop.MapId;
-                {
-                    *(Int32*)((Byte*)passiveSpawn + 36) = (Int32)val;
-                }
-            }
-            {
-                var val = prop.X;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 40) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Y;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 44) = (Single)val;
-                }
-            }
-            {
-                var val = prop.Z;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 48) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateX;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 52) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateY;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 56) = (Single)val;
-                }
-            }
-            {
-                var val = prop.RotateZ;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 60) = (Single)val;
-                }
-            }
-            {
-                var val = prop.ScaleFactor;
-                {
-                    *(Single*)((Byte*)passiveSpawn + 64) = (Single)val;
-                }
-            }
+            Module1.SetID(passiveSpawn, prop.ID);
+            Module1.SetTemplateID(passiveSpawn, prop.TemplateID);
+            Module1.SetString((std.@string*)((Byte*)passiveSpawn + 12), prop.Name);
+            *(Int32*)((Byte*)passiveSpawn + 36) = prop.MapId;
+            *(Single*)((Byte*)passiveSpawn + 40) = prop.X;
+            *(Single*)((Byte*)passiveSpawn + 44) = prop.Y;
+            *(Single*)((Byte*)passiveSpawn + 48) = prop.Z;
+            *(Single*)((Byte*)passiveSpawn + 52) = prop.RotateX;
+            *(Single*)((Byte*)passiveSpawn + 56) = prop.RotateY;
+            *(Single*)((Byte*)passiveSpawn + 60) = prop.RotateZ;
+            *(Single*)((Byte*)passiveSpawn + 64) = prop.ScaleFactor;
         }
 
         public unsafe void InitDatabaseDataNodeSpells()
@@ -1513,58 +463,18 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Spells(CSpellProp prop, CSpell* spell)
         {
-            {
-                Int32 val = Module1.GetID(spell);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)spell + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                ESpellType val = Module1.GetSpellType(spell);
-                {   var val2 = (ESpellTypeM)val;
-                    prop.SpellType = val2;
-                }
-            }
-            {
-                Single val = Module1.GetCastTime(spell);
-                {
-                    prop.CastTime = val;
-                }
-            }
+            prop.ID = Module1.GetID(spell);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)spell + 8));
+            prop.SpellType = (ESpellTypeM)Module1.GetSpellType(spell);
+            prop.CastTime = Module1.GetCastTime(spell);
         }
 
         public unsafe void SavePropClassToObject_Spells(CSpell* spell, CSpellProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(spell, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)spell + 8), val);
-                }
-            }
-            {
-                var val = prop.SpellType;
-                {
-                    Module1.SetSpellType(spell, (ESpellType)val);
-                }
-            }
-            {
-                var val = prop.CastTime;
-                {
-                    Module1.SetCastTime(spell, val);
-                }
-            }
+            Module1.SetID(spell, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)spell + 8), prop.Name);
+            Module1.SetSpellType(spell, (ESpellType)prop.SpellType);
+            Module1.SetCastTime(spell, prop.CastTime);
         }
 
         public unsafe void InitDatabaseDataNodeQuests()
@@ -1584,94 +494,24 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Quests(CQuestProp prop, CQuest* quest)
         {
-            {
-                Int32 val = Module1.GetID(quest);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)quest + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetReqLevel(quest);
-                {
-                    prop.ReqLevel = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetObjective1Type(quest);
-                {
-                    prop.Objective1Type = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetRewardXP(quest);
-                {
-                    prop.RewardXP = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetRewardItem1(quest);
-                {
-                    prop.RewardItem1 = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetRewardItem2(quest);
-                {
-                    prop.RewardItem2 = val;
-                }
-            }
+            prop.ID = Module1.GetID(quest);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)quest + 8));
+            prop.ReqLevel = Module1.GetReqLevel(quest);
+            prop.Objective1Type = Module1.GetObjective1Type(quest);
+            prop.RewardXP = Module1.GetRewardXP(quest);
+            prop.RewardItem1 = Module1.GetRewardItem1(quest);
+            prop.RewardItem2 = Module1.GetRewardItem2(quest);
         }
 
         public unsafe void SavePropClassToObject_Quests(CQuest* quest, CQuestProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(quest, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)quest + 8), val);
-                }
-            }
-            {
-                var val = prop.ReqLevel;
-                {
-                    Module1.SetReqLevel(quest, val);
-                }
-            }
-            {
-                var val = prop.Objective1Type;
-                {
-                    Module1.SetObjective1Type(quest, val);
-                }
-            }
-            {
-                var val = prop.RewardXP;
-                {
-                    Module1.SetRewardXP(quest, val);
-                }
-            }
-            {
-                var val = prop.RewardItem1;
-                {
-                    Module1.SetRewardItem1(quest, val);
-                }
-            }
-            {
-                var val = prop.RewardItem2;
-                {
-                    Module1.SetRewardItem2(quest, val);
-                }
-            }
+            Module1.SetID(quest, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)quest + 8), prop.Name);
+            Module1.SetReqLevel(quest, prop.ReqLevel);
+            Module1.SetObjective1Type(quest, prop.Objective1Type);
+            Module1.SetRewardXP(quest, prop.RewardXP);
+            Module1.SetRewardItem1(quest, prop.RewardItem1);
+            Module1.SetRewardItem2(quest, prop.RewardItem2);
         }
 
         public unsafe void InitDatabaseDataNodeGuilds()
@@ -1691,34 +531,14 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Guilds(CGuildProp prop, CGuild* guild)
         {
-            {
-                Int32 val = Module1.GetID(guild);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)guild + 8));
-                {
-                    prop.Name = val;
-                }
-            }
+            prop.ID = Module1.GetID(guild);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)guild + 8));
         }
 
         public unsafe void SavePropClassToObject_Guilds(CGuild* guild, CGuildProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(guild, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)guild + 8), val);
-                }
-            }
+            Module1.SetID(guild, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)guild + 8), prop.Name);
         }
 
         public unsafe void InitDatabaseDataNodeAchievements()
@@ -1738,34 +558,14 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Achievements(CAchievementProp prop, CAchievement* achievement)
         {
-            {
-                Int32 val = Module1.GetID(achievement);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)achievement + 8));
-                {
-                    prop.Name = val;
-                }
-            }
+            prop.ID = Module1.GetID(achievement);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)achievement + 8));
         }
 
         public unsafe void SavePropClassToObject_Achievements(CAchievement* achievement, CAchievementProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(achievement, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)achievement + 8), val);
-                }
-            }
+            Module1.SetID(achievement, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)achievement + 8), prop.Name);
         }
 
         public unsafe void InitDatabaseDataNodeInventoryItems()
@@ -1785,58 +585,18 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_InventoryItems(CInventoryItemProp prop, CInventoryItem* inventoryItem)
         {
-            {
-                Int32 val = Module1.GetID(inventoryItem);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetBagID(inventoryItem);
-                {
-                    prop.BagID = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetSlot(inventoryItem);
-                {
-                    prop.Slot = val;
-                }
-            }
-            {
-                Int32 val = Module1.GetItemID(inventoryItem);
-                {
-                    prop.ItemID = val;
-                }
-            }
+            prop.ID = Module1.GetID(inventoryItem);
+            prop.BagID = Module1.GetBagID(inventoryItem);
+            prop.Slot = Module1.GetSlot(inventoryItem);
+            prop.ItemID = Module1.GetItemID(inventoryItem);
         }
 
         public unsafe void SavePropClassToObject_InventoryItems(CInventoryItem* inventoryItem, CInventoryItemProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(inventoryItem, val);
-                }
-            }
-            {
-                var val = prop.BagID;
-                {
-                    Module1.SetBagID(inventoryItem, val);
-                }
-            }
-            {
-                var val = prop.Slot;
-                {
-                    Module1.SetSlot(inventoryItem, val);
-                }
-            }
-            {
-                var val = prop.ItemID;
-                {
-                    Module1.SetItemID(inventoryItem, val);
-                }
-            }
+            Module1.SetID(inventoryItem, prop.ID);
+            Module1.SetBagID(inventoryItem, prop.BagID);
+            Module1.SetSlot(inventoryItem, prop.Slot);
+            Module1.SetItemID(inventoryItem, prop.ItemID);
         }
 
         public unsafe void InitDatabaseDataNodeMaps()
@@ -1856,46 +616,16 @@ namespace mmosdk_editor
 
         public unsafe void InitPropClassFromObject_Maps(CMapProp prop, CMap* map)
         {
-            {
-                Int32 val = Module1.GetID(map);
-                {
-                    prop.ID = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)map + 8));
-                {
-                    prop.Name = val;
-                }
-            }
-            {
-                String val = Module1.GetString((std.@string*)((Byte*)map + 32));
-                {
-                    prop.TextName = val;
-                }
-            }
+            prop.ID = Module1.GetID(map);
+            prop.Name = Module1.GetString((std.@string*)((Byte*)map + 8));
+            prop.TextName = Module1.GetString((std.@string*)((Byte*)map + 32));
         }
 
         public unsafe void SavePropClassToObject_Maps(CMap* map, CMapProp prop)
         {
-            {
-                var val = prop.ID;
-                {
-                    Module1.SetID(map, val);
-                }
-            }
-            {
-                var val = prop.Name;
-                {
-                    Module1.SetString((std.@string*)((Byte*)map + 8), val);
-                }
-            }
-            {
-                var val = prop.TextName;
-                {
-                    Module1.SetString((std.@string*)((Byte*)map + 32), val);
-                }
-            }
+            Module1.SetID(map, prop.ID);
+            Module1.SetString((std.@string*)((Byte*)map + 8), prop.Name);
+            Module1.SetString((std.@string*)((Byte*)map + 32), prop.TextName);
         }
 
         private void addToolStripMenuItem_Click(object sender, EventArgs e)
