@@ -802,7 +802,7 @@ namespace mmosdk_editor
             {
                 if (SelectedObj.GetType() == typeof(CPlayerProp))
                 {
-                    var player = (CPlayer*)(Module1.@new(92u));
+                    var player = (CPlayer*)Module1.@new((uint)sizeof(CPlayer));
                     CPlayer* playerObj;
                     bool constructed = false;
                     try
@@ -831,7 +831,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CCharacterProp))
                 {
-                    var character = (CCharacterObj*)(Module1.@new(384u));
+                    var character = (CCharacterObj*)Module1.@new((uint)sizeof(CCharacterObj));
                     CCharacterObj* characterObj;
                     bool constructed = false;
                     try
@@ -860,7 +860,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CMobSpawnProp))
                 {
-                    var mobSpawn = (CMobSpawnObj*)(Module1.@new(312u));
+                    var mobSpawn = (CMobSpawnObj*)Module1.@new((uint)sizeof(CMobSpawnObj));
                     CMobSpawnObj* mobSpawnObj;
                     bool constructed = false;
                     try
@@ -889,7 +889,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CMobTemplateProp))
                 {
-                    var mobTemplate = (CMobTemplate*)(Module1.@new(192u));
+                    var mobTemplate = (CMobTemplate*)Module1.@new((uint)sizeof(CMobTemplate));
                     CMobTemplate* mobTemplateObj;
                     bool constructed = false;
                     try
@@ -918,7 +918,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CItemProp))
                 {
-                    var item = (CItem*)(Module1.@new(44u));
+                    var item = (CItem*)Module1.@new((uint)sizeof(CItem));
                     CItem* itemObj;
                     bool constructed = false;
                     try
@@ -947,7 +947,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CItemTemplateProp))
                 {
-                    var itemTemplate = (CItemTemplate*)(Module1.@new(112u));
+                    var itemTemplate = (CItemTemplate*)Module1.@new((uint)sizeof(CItemTemplate));
                     CItemTemplate* itemTemplateObj;
                     bool constructed = false;
                     try
@@ -976,7 +976,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CLootTableProp))
                 {
-                    var lootTable = (CLootTable*)(Module1.@new(112u));
+                    var lootTable = (CLootTable*)Module1.@new((uint)sizeof(CLootTable));
                     CLootTable* lootTableObj;
                     bool constructed = false;
                     try
@@ -1005,7 +1005,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CPassiveTemplateProp))
                 {
-                    var passiveTemplate = (CPassiveTemplate*)(Module1.@new(64u));
+                    var passiveTemplate = (CPassiveTemplate*)Module1.@new((uint)sizeof(CPassiveTemplate));
                     CPassiveTemplate* passiveTemplateObj;
                     bool constructed = false;
                     try
@@ -1034,7 +1034,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CPassiveSpawnProp))
                 {
-                    var passiveSpawn = (CPassiveSpawnObj*)(Module1.@new(136u));
+                    var passiveSpawn = (CPassiveSpawnObj*)Module1.@new((uint)sizeof(CPassiveSpawnObj));
                     CPassiveSpawnObj* passiveSpawnObj;
                     bool constructed = false;
                     try
@@ -1063,7 +1063,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CSpellProp))
                 {
-                    var spell = (CSpell*)(Module1.@new(88u));
+                    var spell = (CSpell*)Module1.@new((uint)sizeof(CSpell));
                     CSpell* spellObj;
                     bool constructed = false;
                     try
@@ -1092,7 +1092,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CQuestProp))
                 {
-                    var quest = (CQuest*)(Module1.@new(124u));
+                    var quest = (CQuest*)Module1.@new((uint)sizeof(CQuest));
                     CQuest* questObj;
                     bool constructed = false;
                     try
@@ -1121,7 +1121,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CGuildProp))
                 {
-                    var guild = (CGuild*)(Module1.@new(32u));
+                    var guild = (CGuild*)Module1.@new((uint)sizeof(CGuild));
                     CGuild* guildObj;
                     bool constructed = false;
                     try
@@ -1150,7 +1150,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CAchievementProp))
                 {
-                    var achievement = (CAchievement*)(Module1.@new(32u));
+                    var achievement = (CAchievement*)Module1.@new((uint)sizeof(CAchievement));
                     CAchievement* achievementObj;
                     bool constructed = false;
                     try
@@ -1179,7 +1179,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CInventoryItemProp))
                 {
-                    var inventoryItem = (CInventoryItem*)(Module1.@new(44u));
+                    var inventoryItem = (CInventoryItem*)Module1.@new((uint)sizeof(CInventoryItem));
                     CInventoryItem* inventoryItemObj;
                     bool constructed = false;
                     try
@@ -1208,7 +1208,7 @@ namespace mmosdk_editor
                 }
                 if (SelectedObj.GetType() == typeof(CMapProp))
                 {
-                    var map = (CMap*)(Module1.@new(56u));
+                    var map = (CMap*)Module1.@new((uint)sizeof(CMap));
                     CMap* mapObj;
                     bool constructed = false;
                     try

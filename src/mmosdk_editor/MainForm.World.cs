@@ -91,7 +91,7 @@ namespace mmosdk_editor
             uint width = newMapForm.getTilesWidth();
             uint depth = newMapForm.getTilesDepth();
             float height = newMapForm.getDefaultHeight();
-            CMap* map = Module1.CMap_CMap((CMap*)Module1.@new(56u));
+            CMap* map = Module1.CMap_CMap((CMap*)Module1.@new((uint)sizeof(CMap)));
             Module1.SetID(map, mapId);
             Module1.SetString((std.@string*)((Byte*)map + 8), newMapForm.getMapName());
             Module1.SetString((std.@string*)((Byte*)map + 32), newMapForm.getMapTextName());
